@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class PlateBalloon : BaseBalloon
+{
+    public PlateBalloon()
+        : base()
+    { }
+}
