@@ -50,7 +50,7 @@ public class AreaMap : MonoBehaviour
         //エリア設定用jsonデータから必要なデータを作成
         JsonData jsonData = LitJson.JsonMapper.ToObject( mapSettingData.text );
 
-        foreach ( DictionaryEntry map in jsonData[ 0 ] )
+        foreach ( DictionaryEntry map in (IDictionary) jsonData[ 0 ] )
         {
             GameObject area = Instantiate( areaPrefab ) as GameObject;
 
@@ -219,7 +219,7 @@ public class AreaMap : MonoBehaviour
 
         if ( area )
         {
-            area.OnOccupy();
+            area.OnOccupy(true, true);
 
             if ( area.isOccupiedArea() )
             {

@@ -50,7 +50,7 @@ public class Combo : MonoBehaviour {
 	/// </summary>
 	public void Initialize()
 	{
-		numbers.Initialize();
+		numbers.Initialize(new Numbers.InitParam());
 
 		comboLabel.text = LocalizationManager.GetText("combo");
 

@@ -1,45 +1,6 @@
 using UnityEngine;
 
-public class FacilityBalloon : MonoBehaviour
+public class FacilityBalloon : BaseBalloon
 {
-	// 以下インスペクタより適用
-	[SerializeField] private Animator animator;
 	[SerializeField] public UISprite uiSprite;
-
-	public void Initialize()
-	{
-		PlayState("hide");
-	}
-
-	public void Open()
-	{
-		AnimatorStateInfo stateinfo = animator.GetCurrentAnimatorStateInfo(0);
-		if (stateinfo.IsName("close") || stateinfo.IsName("hide"))
-		{
-			PlayState("open");
-		}
-	}
-
-	public void Close()
-	{
-		AnimatorStateInfo stateinfo = animator.GetCurrentAnimatorStateInfo(0);
-		if (stateinfo.IsName("open") || stateinfo.IsName("idle"))
-		{
-			PlayState("close");
-		}
-	}
-
-	private void PlayState(string stateName)
-	{
-		animator.Play(stateName);
-		lastPlayState = stateName;
-	}
-
-    // 一時非表示からアクティブになった時に、Animatorの状態を前回の状態にする。
-    private string lastPlayState;
-
-    void OnEnable()
-    {
-        animator.Play(lastPlayState);
-    }
 }

@@ -14,6 +14,7 @@ using System.Collections.Generic;
 
 public class GameModel
 {
+    public static class TutorialStep { public const int Status_OpenFoodMenu = 6; }
     //外部からのアクセス用(Tutorial挟ませるのが目的)
     public event Action TutorialClosed;
 
@@ -264,7 +265,7 @@ public class GameModel
 
 		
 	// シーンが移動したときに切り替える読み込みカーテン
-	public void AutoInCurten(bool isLeft, string nextScene)
+	public void AutoInCurten(bool isLeft, string nextScene = null)
 	{
 		if (commonObject != null )
 		{
@@ -416,7 +417,7 @@ public class GameModel
 			}
 		}
 
-		public void ShowDialog( string titleText, string text, CommonDialog.ButtonInfo rightButton, CommonDialog.ButtonInfo leftButton)
+		public void ShowDialog( string titleText, string text, CommonDialog.ButtonInfo rightButton, CommonDialog.ButtonInfo leftButton = null)
 		{
 			if( commonObject != null )
 			{

@@ -164,6 +164,7 @@ public class LocalizationManager : SingletonExtMonoBehaviour<LocalizationManager
     public static void ChangeLanguage(string lang)
     {
         language = lang;
+        dictionary.Clear();
 
         // Expects a TextAsset at Localize/<lang> under Resources, and splits it on newline
         // characters only.

@@ -1,0 +1,95 @@
+// The scenes the start plays, built in code as the engine's scene files would hold them: the parts every
+// scene shares ("UI Root" with its camera and the CommonObject with its prefabs) and the first scene.
+using UnityEngine;
+
+public static class GameScenes
+{
+	public const string First = "_InitializeScene";
+
+	/// <summary>"UI Root" with its camera, and a CommonObject with its curtain, panel, dialog and tutorial prefabs.</summary>
+	public static CommonObject BuildCommon()
+	{
+		using (EngineHost.Loading())
+		{
+			var root = new GameObject("UI Root");
+			root.AddComponent<UIRoot>();
+			GameObject cameraObject = SceneBuilder.Child("Camera", root.transform);
+			cameraObject.tag = "MainCamera";
+			Camera camera = cameraObject.AddComponent<Camera>();
+			camera.orthographic = true;
+			camera.orthographicSize = 1f;
+			cameraObject.AddComponent<UICamera>();
+
+			var common = new GameObject("CommonObject").AddComponent<CommonObject>();
+			EngineHost.Set(common, "curtenPanelPrefab", CurtainPrefab());
+			EngineHost.Set(common, "CommonPanelPrefab", CommonPanelPrefab());
+			EngineHost.Set(common, "CommonDialogPrefab", SceneBuilder.Prefab<CommonDialog>("CommonDialog").gameObject);
+			SceneBuilder.Fill(common);
+			foreach (var part in new Component[] { common.gameObject.AddComponent<RequestAppReview>(),
+				common.gameObject.AddComponent<SuggestAppPopup>(), common.gameObject.AddComponent<ShowMobageAdIconList>() })
+				SceneBuilder.Fill(part);
+			return common;
+		}
+	}
+
+	/// <summary>The first scene: the shared parts and _InitializeScene, whose Start sets the game going.</summary>
+	public static void BuildFirst()
+	{
+		EngineHost.LevelName = First;
+		using (EngineHost.Loading())
+		{
+			BuildCommon();
+			new GameObject("_InitializeScene").AddComponent<_InitializeScene>();
+		}
+	}
+
+	/// <summary>The naming scene's controller with its parts; names are up to eight characters.</summary>
+	public static NameSettingController BuildNameSetting()
+	{
+		var naming = SceneBuilder.Make<NameSettingController>("NameSettingController");
+		EngineHost.Set(naming, "nameCharactorLimit", 8);
+		return naming;
+	}
+
+	/// <summary>Types the name into the text box and presses the start button, as the player does.</summary>
+	public static void EnterName(NameSettingController naming, string name)
+	{
+		UIInput box = Field<UIInput>(naming, "NameSettingTextBox");
+		box.isSelected = true;
+		box.Type(name);
+		UICamera.Press(Field<UIButton>(naming, "StartButton").gameObject);
+	}
+
+	public static T Field<T>(object target, string name)
+	{
+		return (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic
+			| System.Reflection.BindingFlags.Public).GetValue(target);
+	}
+
+	// The left curtain closes by sliding from off-screen left to the middle; the right one leaves to the right.
+	static GameObject CurtainPrefab()
+	{
+		var manager = SceneBuilder.Make<CurtenManager>("CurtenPanel");
+		SetLimits(manager, "LeftCurten", -Screen.width, 0f);
+		SetLimits(manager, "RightCurten", 0f, Screen.width);
+		EngineHost.MarkAsset(manager.gameObject);
+		return manager.gameObject;
+	}
+
+	static void SetLimits(CurtenManager manager, string curtain, float left, float right)
+	{
+		var behaviour = Field<CurtenBehaviour>(manager, curtain);
+		EngineHost.Set(behaviour, "leftLimit", left);
+		EngineHost.Set(behaviour, "rightLimit", right);
+		behaviour.transform.localPosition = new Vector3(left, 0, 0);
+	}
+
+	static GameObject CommonPanelPrefab()
+	{
+		var panel = new GameObject("CommonPanel");
+		SceneBuilder.Make<InformationBar>("InformationBar", panel.transform);
+		SceneBuilder.Make<SettingOpenButton>("SettingOpenButton", panel.transform);
+		EngineHost.MarkAsset(panel);
+		return panel;
+	}
+}
