@@ -48,7 +48,25 @@ public static class GameScenes
 	{
 		var naming = SceneBuilder.Make<NameSettingController>("NameSettingController");
 		EngineHost.Set(naming, "nameCharactorLimit", 8);
+		DressNeko(Field<MyNeko>(naming, "myneko"));
+		StoryPlayer story = Field<StoryPlayer>(naming, "Story");
+		for (int part = 1; part <= 3; part++) EngineHost.Set(Field<StoryPt>(story, "StoryPt" + part), "textKey", "story" + part);
 		return naming;
+	}
+
+	/// <summary>The cat's art of the three size levels (blank) and its animator's three layers.</summary>
+	public static void DressNeko(MyNeko neko)
+	{
+		foreach (string part in new[] { "bodySprite", "eyeSprite", "mouthSprite" })
+			EngineHost.Set(neko, part, new[] { Blank(100, 100), Blank(150, 150), Blank(200, 200) });
+		foreach (string part in new[] { "eyePositions", "eyeScales", "mouthPositions", "mouthScales" })
+			EngineHost.Set(neko, part, new[] { Vector3.one, Vector3.one, Vector3.one });
+		Field<Animator>(neko, "animator").DefineLayers(3);
+	}
+
+	public static Sprite Blank(int width, int height)
+	{
+		return Sprite.Create(new Texture2D(width, height), new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
 	}
 
 	/// <summary>Types the name into the text box and presses the start button, as the player does.</summary>

@@ -37,3 +37,123 @@ public class StartTests : GameTest
 		Assert.Equal("Tama", GameModel.Instance.User.NekoName);
 	}
 }
+
+public class SaveTests : GameTest
+{
+	static string SavedName(string json) { return CustomJsonMapper.ToObject<UserData>(json).nekoName; }
+
+	[Fact]
+	public void QuitWritesTheSameSaveToPrefsAndFileAndItReadsBack()
+	{
+		CommonObject common = StartWithNewCat();
+		GameModel.Instance.User.NekoName = "Tama";
+		EngineHost.Quit();
+
+		string prefs = PlayerPrefs.GetString("SaveData");
+		Assert.Equal(prefs, File.ReadAllText(Path.Combine(Application.temporaryCachePath, "save.dat")));
+		GameModel.Instance.User.NekoName = "Other";
+		Assert.True(common.Load());
+		Assert.Equal("Tama", GameModel.Instance.User.NekoName);
+	}
+
+	[Fact]
+	public void PrefsWinOverTheFileWhichIsTheFallback()
+	{
+		CommonObject common = StartWithNewCat();
+		GameModel.Instance.User.NekoName = "FromFile";
+		common.Save();
+		GameModel.Instance.User.NekoName = "FromPrefs";
+		PlayerPrefs.SetString("SaveData", GameModel.Instance.GetSaveData());
+
+		Assert.True(common.Load());
+		Assert.Equal("FromPrefs", GameModel.Instance.User.NekoName);
+		PlayerPrefs.DeleteAll();
+		Assert.True(common.Load());
+		Assert.Equal("FromFile", GameModel.Instance.User.NekoName);
+		File.Delete(Path.Combine(Application.temporaryCachePath, "save.dat"));
+		Assert.False(common.Load());
+	}
+
+	[Fact]
+	public void UnreadableSaveGivesFreshDataSavedAtOnceAndStartsFeeding()
+	{
+		PlayerPrefs.SetString("SaveData", "{not a save");
+		GameScenes.BuildFirst();
+		RunUntilLoaded("KariKariScene");
+
+		Assert.Equal("KariKariScene", Application.loadedLevelName);
+		string saved = PlayerPrefs.GetString("SaveData");
+		Assert.Equal(GameModel.Instance.GetSaveData(), saved);
+		Assert.Equal(GameModel.Instance.SmallMaster.GetData().defaultNekoWeight, CustomJsonMapper.ToObject<UserData>(saved).nekoWeight);
+	}
+
+	[Fact]
+	public void PauseSchedulesRemindersAndSavesAndResumeCancelsThem()
+	{
+		StartWithNewCat();
+		GameModel.Instance.Food.SetSpecificFoodValue(40);
+		GameModel.Instance.Facility.PurchaseFacility(1);
+		ulong toFull = GameModel.Instance.Food.GetTimeToFull();
+
+		EngineHost.Pause(true);
+		var scheduled = LocalNotificationManager.Instance.Scheduled;
+		Assert.Equal((int)toFull, scheduled[Constants.fullFoodNotificationId].seconds);
+		Assert.Equal(Constants.userComebackNotificationWaitTime, scheduled[Constants.comebackNotificationId].seconds);
+		Assert.True(PlayerPrefs.HasKey("SaveData"));
+
+		EngineHost.Pause(false);
+		Assert.Empty(scheduled);
+	}
+
+	[Fact]
+	public void FullStockSchedulesOnlyTheComebackReminder()
+	{
+		StartWithNewCat();
+		GameModel.Instance.Food.SetSpecificFoodValue(GameModel.Instance.Food.FoodLimit);
+		EngineHost.Pause(true);
+		Assert.Equal(new[] { Constants.comebackNotificationId }, LocalNotificationManager.Instance.Scheduled.Keys);
+	}
+}
+
+public class CurtainTests : GameTest
+{
+	[Fact]
+	public void CurtainSlidesClosedThenTheNamedSceneLoadsWithItsMusic()
+	{
+		CommonObject common = StartWithNewCat();
+		EngineHost.LevelName = Constants.KariKari;
+		CurtenBehaviour left = Get<CurtenBehaviour>(Get<CurtenManager>(common, "curtenManager"), "LeftCurten");
+		EngineHost.Frames(30);
+
+		GameModel.Instance.AutoInCurten(true, Constants.Map);
+		EngineHost.Frames(9);
+		Assert.InRange(left.transform.localPosition.x, -Screen.width + 1, -1);
+		RunUntilLoaded(Constants.Map);
+
+		Assert.Equal(0f, left.transform.localPosition.x, 3);
+		Assert.Equal(Constants.Map, Application.loadedLevelName);
+		Assert.Equal("BattleBGM", EngineHost.Played[EngineHost.Played.Count - 1]);
+	}
+
+	[Fact]
+	public void WithoutASceneTheTableGivesTheNextOne()
+	{
+		StartWithNewCat();
+		EngineHost.LevelName = Constants.Map;
+		GameModel.Instance.AutoInCurten(true);
+		RunUntilLoaded(Constants.KariKari);
+		Assert.Equal(Constants.KariKari, Application.loadedLevelName);
+	}
+
+	[Fact]
+	public void ASecondRequestDuringALoadThrows()
+	{
+		StartWithNewCat();
+		SceneManager.GoToScene(Constants.Map);
+		Assert.Throws<System.Exception>(() => SceneManager.GoToScene(Constants.KariKari));
+		RunUntilLoaded(Constants.Map);
+		SceneManager.GoToScene(Constants.KariKari);
+		RunUntilLoaded(Constants.KariKari);
+		Assert.Equal(Constants.KariKari, Application.loadedLevelName);
+	}
+}
