@@ -106,7 +106,17 @@ public static class GameScenes
 	{
 		var panel = new GameObject("CommonPanel");
 		SceneBuilder.Make<InformationBar>("InformationBar", panel.transform);
-		SceneBuilder.Make<SettingOpenButton>("SettingOpenButton", panel.transform);
+		var settings = SceneBuilder.Make<SettingOpenButton>("SettingOpenButton", panel.transform);
+		// The settings window's buttons carry their labels, and its debug button template is a labelled button.
+		SettingWindow window = Field<SettingWindow>(settings, "settingWindowPrefab");
+		foreach (string button in new[] { "closeButton", "mobageButton", "inquiryButton", "privacyPolicyButton" })
+			SceneBuilder.Child("Label", Field<UIButton>(window, button).transform).AddComponent<UILabel>();
+		GameObject debugButton = Field<GameObject>(window, "uiButtonPrefab");
+		debugButton.AddComponent<UIButton>();
+		debugButton.AddComponent<UISprite>();
+		SceneBuilder.Child("Label", debugButton.transform).AddComponent<UILabel>();
+		EngineHost.MarkAsset(window.gameObject);
+		EngineHost.MarkAsset(debugButton);
 		EngineHost.MarkAsset(panel);
 		return panel;
 	}
