@@ -1,0 +1,280 @@
+// J14-J18: the map screen, area information, battle, sharing for a reward and a new round, each from its entry.
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MapTests : GameTest
+{
+	internal static readonly Color Normal = new Color(0.5f, 0.5f, 0.5f), Selectable = Color.white, Selected = new Color(1f, 1f, 0f), Occupied = new Color(1f, 0f, 0f);
+
+	internal static T Tween<T>(Transform parent, string name) where T : UITweener
+	{
+		T tween = SceneBuilder.Child(name, parent).AddComponent<T>();
+		tween.enabled = false;
+		return tween;
+	}
+
+	// An area as its prefab holds it: the area image sized like the layout, its colours, a button with collider and sprite.
+	static GameObject AreaPrefab()
+	{
+		Area area = SceneBuilder.Prefab<Area>("areaPrefab");
+		area.areaImage.gameObject.AddComponent<UI2DSprite>().sprite2D = Sprite.Create(new Texture2D(960, 640), new Rect(0, 0, 960, 640), Vector2.zero);
+		EngineHost.Set(area.areaImage, "m_normalColor", Normal);
+		EngineHost.Set(area.areaImage, "m_selectableColor", Selectable);
+		EngineHost.Set(area.areaImage, "m_selectedColor", Selected);
+		EngineHost.Set(area.areaImage, "m_occupiedColor", Occupied);
+		GameObject button = Get<UIButton>(area, "button").gameObject;
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<UISprite>();
+		EngineHost.MarkAsset(area.gameObject);
+		return area.gameObject;
+	}
+
+	static void DressBattleNeko(BattleNeko neko)
+	{
+		EngineHost.Set(neko, "startAnim", Tween<TweenScale>(neko.transform, "startAnim"));
+		EngineHost.Set(neko, "battleAnim", new UITweener[] { Tween<TweenScale>(neko.transform, "attack1"), Tween<TweenScale>(neko.transform, "attack2") });
+	}
+
+	/// <summary>The map scene's controller with its parts, the map layout, the cat and the windows' tweens.</summary>
+	internal static MapController BuildMap()
+	{
+		EngineHost.LevelName = Constants.Map;
+		var map = SceneBuilder.Make<MapController>("MapController");
+		AreaMap areaMap = Get<AreaMap>(map, "areaMap");
+		EngineHost.Set(areaMap, "mapSettingData", Resources.Load<TextAsset>("Map/mapSettingData"));
+		EngineHost.Set(areaMap, "areaPrefab", AreaPrefab());
+		GameScenes.DressNeko(Get<MyNeko>(map, "myneko"));
+		SceneBuilder.Child("Label", Get<GameObject>(map, "NekoComment").transform).AddComponent<UILabel>();
+		CameraManager cameras = Get<CameraManager>(map, "cameraManager");
+		cameras.transform.localScale = Vector3.one * 0.005f;
+		EngineHost.Set(cameras, "availableMoveRect", new Rect(-480, -320, 960, 640));
+		BattleWindow battle = Get<BattleWindow>(map, "battleWindow");
+		DressBattleNeko(Get<BattleNeko>(battle, "myNeko"));
+		DressBattleNeko(Get<BattleNeko>(battle, "enemyNeko"));
+		ResultWindow result = Get<ResultWindow>(battle, "m_ReultWindow_PreFab");
+		EngineHost.Set(result, "openAnim", Tween<TweenScale>(result.transform, "openAnim"));
+		EngineHost.MarkAsset(result.gameObject);
+		TotalResult total = Get<TotalResult>(Get<TotalResultWindow>(map, "totalResult"), "totalResultPrefab");
+		EngineHost.Set(total, "openAnim", Tween<TweenScale>(total.transform, "openAnim"));
+		EngineHost.Set(total, "ribonAnim", Tween<TweenScale>(total.transform, "ribonAnim"));
+		EngineHost.MarkAsset(total.gameObject);
+		return map;
+	}
+
+	internal static Area AreaOf(MapController map, int id)
+	{
+		return Get<AreaMap>(map, "areaMap").GetComponentsInChildren<Area>().First(a => a.areaID == id);
+	}
+
+	internal static Color ColorOf(Area area) { return area.areaImage.GetComponent<UI2DSprite>().color; }
+
+	[Fact]
+	public void MapShowsTheAreasColouredZoomsDragsInBoundsAndOccupiesTheWonArea()
+	{
+		CommonObject common = StartWithNewCat();
+		GameModel.Instance.User.SetTutorialEnded(4);
+		GameModel.Instance.Map.SetRoundNumber(2);
+		GameModel.Instance.Map.SetOccupyArea(1);
+		GameModel.Instance.Map.SetNeedOccupyAnimation(true);
+		MapController map = BuildMap();
+		EngineHost.Frame();
+
+		Assert.Equal(24, Get<AreaMap>(map, "areaMap").GetComponentsInChildren<Area>().Length);
+		Assert.Equal(new Vector3(-80, 80, 0), AreaOf(map, 0).transform.localPosition);
+		Assert.Equal(Occupied, ColorOf(AreaOf(map, 0)));
+		Assert.Equal(Normal, ColorOf(AreaOf(map, 1)));
+		Assert.Equal(GameModel.Instance.GetText("round", 2), Get<UILabel>(map, "roundLabel").text);
+		Assert.True(Get<UILabel>(map, "roundLabel").gameObject.activeSelf);
+		Assert.Equal(1f / 23f, Get<UIProgressBar>(Get<MapProgressBar>(map, "progressBar"), "progressBar").value, 4);
+		Assert.Equal("bg_area_00", Get<UI2DSprite>(Get<BackgroundImage>(map, "backGround"), "sprite").sprite2D.name);
+		var bar = Get<InformationBar>(common, "informationBar");
+		Assert.Equal(GameModel.Instance.InformationMaster.Data.First(d => d.Type == "map").Text, Get<BrimmedFont>(bar, "informationText").text);
+
+		EngineHost.RunFor(1f);
+		Assert.Equal(1.5f, Get<AreaMap>(map, "areaMap").transform.localScale.y, 3);
+		Assert.False(AreaOf(map, 1).isOccupiedArea());
+		EngineHost.RunFor(3.2f);
+		Assert.True(AreaOf(map, 1).isOccupiedArea());
+		Assert.Equal(Occupied, ColorOf(AreaOf(map, 1)));
+		Assert.Equal(Selectable, ColorOf(AreaOf(map, 5)));
+		Assert.False(GameModel.Instance.Map.IsNeedOccupyAnimation());
+
+		GameObject sensor = Get<WidgetPressSencor>(map, "zoomSencor").gameObject;
+		UICamera.DoubleClick(sensor);
+		EngineHost.RunFor(0.4f);
+		Assert.Equal(0.65f, Get<AreaMap>(map, "areaMap").transform.localScale.y, 3);
+		UICamera.DoubleClick(sensor);
+		EngineHost.RunFor(0.4f);
+		Assert.Equal(1.5f, Get<AreaMap>(map, "areaMap").transform.localScale.y, 3);
+
+		Transform camera = Get<Camera>(Get<CameraManager>(map, "cameraManager"), "targetCamera").transform;
+		for (int i = 0; i < 60; i++)
+		{
+			EngineHost.SetTouches(new Touch { fingerId = 1, position = new Vector2(2000 - i * 30, 500), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved });
+			EngineHost.Frame();
+		}
+		EngineHost.SetTouches();
+		EngineHost.RunFor(1f);
+		Assert.Equal(480f, camera.localPosition.x, 3);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	static void Click(Component c) { UICamera.Press(c.gameObject); EngineHost.Frame(); }
+
+	static AreaInfoWindow OpenInfo(MapController map, int id)
+	{
+		Click(Get<UIButton>(AreaOf(map, id), "button"));
+		return Get<AreaInfoWindow>(map, "areaInfoWIndow");
+	}
+
+	internal static MapController StartMap(float catWeight, params int[] occupied)
+	{
+		StartWithNewCat();
+		foreach (int id in occupied) GameModel.Instance.Map.SetOccupyArea(id);
+		GameModel.Instance.User.NekoName = "Tama";
+		GameModel.Instance.User.SetTutorialEnded(4);
+		GameModel.Instance.MyNeko.AddNekoWeight(catWeight - GameModel.Instance.Food.NekoWeight);
+		MapController map = BuildMap();
+		EngineHost.RunFor(1f);
+		return map;
+	}
+
+	[Fact]
+	public void AreaInfoShowsEnemyOrHomeWithCommentRewardAttackAndBackground()
+	{
+		MapController map = StartMap(6.5f, 1);
+		AreaInfoWindow info = OpenInfo(map, 5);
+		Assert.True(info.IsOpen);
+		Assert.Equal("6.03Kg", Get<UILabel>(info, "weight").text);
+		Assert.Equal("ちょっと手ごわいにゃ…", Get<UILabel>(info, "enemyComment").text);
+		Assert.Equal("いけるかもにゃ", Get<GameObject>(map, "NekoComment").GetComponentInChildren<UILabel>().text);
+		Assert.Equal("+370", Get<UILabel>(Get<RewardInfo>(info, "rewardInfo"), "UpValueLabel").text);
+		Assert.True(Get<UIButton>(info, "areaActionButton").isEnabled);
+		Assert.Equal(GameModel.Instance.GetText("attackButtonText"), Get<UILabel>(info, "areaActionButtonText").text);
+
+		OpenInfo(map, 23);
+		Assert.False(Get<UIButton>(info, "areaActionButton").isEnabled);
+		Assert.Equal(GameModel.Instance.GetText("notAttackNekoComment"), Get<GameObject>(map, "NekoComment").GetComponentInChildren<UILabel>().text);
+
+		OpenInfo(map, 1);
+		Assert.Equal("まいったにゃ…", Get<UILabel>(info, "enemyComment").text);
+		Assert.False(Get<RewardInfo>(info, "rewardInfo").gameObject.activeSelf);
+		Click(Get<UIButton>(info, "areaActionButton"));
+		Assert.Equal("bg_area_01", GameModel.Instance.User.SelectBackGroundName);
+		Assert.Equal("bg_area_01", Get<UI2DSprite>(Get<BackgroundImage>(map, "backGround"), "sprite").sprite2D.name);
+		Assert.False(Get<UIButton>(info, "areaActionButton").isEnabled);
+
+		OpenInfo(map, 0);
+		Assert.Equal("Tama", Get<UILabel>(info, "enemyName").text);
+		Assert.False(Get<GameObject>(info, "balloon").activeSelf);
+		Assert.True(Get<UIButton>(info, "areaActionButton").isEnabled);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// Runs the battle as the engine plays it: each cut-in clip sends End when it has played, a tap ends the wait.
+	internal static ResultWindow Fight(MapController map)
+	{
+		BattleWindow battle = Get<BattleWindow>(map, "battleWindow");
+		BattleCutin cutin = Get<BattleCutin>(battle, "battleCutin");
+		Animator clip = Get<Animator>(cutin, "cutinAnim");
+		for (int i = 0; i < 60 * 30 && Get<ResultWindow>(battle, "m_resultWindow") == null; i++)
+		{
+			EngineHost.Frame();
+			if (cutin.gameObject.activeSelf && !cutin.isEnd() && clip.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f) cutin.SendMessage("End");
+			EngineHost.SetTouches(Get<UISprite>(battle, "tapTextSprite").gameObject.activeSelf ? new[] { new Touch() } : new Touch[0]);
+		}
+		EngineHost.SetTouches();
+		return Get<ResultWindow>(battle, "m_resultWindow");
+	}
+
+	[Fact]
+	public void AWonBattleOccupiesRewardsCostsWeightLogsAndCurtainsBack()
+	{
+		new GameObject("GAv4").AddComponent<GoogleAnalytics>();
+		MapController map = StartMap(10f);
+		Click(Get<UIButton>(OpenInfo(map, 1), "areaActionButton"));
+		Assert.True(Get<BattleWindow>(map, "battleWindow").gameObject.activeSelf);
+		Assert.False(Get<AreaMap>(map, "areaMap").gameObject.activeSelf);
+
+		ResultWindow result = Fight(map);
+		Assert.Equal("battle_tx_win", Get<UISprite>(result, "resultSprite").spriteName);
+		Assert.Equal("こうえんをせいは！", Get<UILabel>(result, "areaText").text);
+		Assert.Equal(230UL, GameModel.Instance.Food.FoodLimit);
+		Assert.Equal(9f, GameModel.Instance.Food.NekoWeight, 3);
+		Assert.Equal("9.000", Get<UILabel>(Get<ValueChange>(result, "weightValue"), "toNumber").text);
+		Assert.Contains(GoogleAnalytics.instance.Hits, h => h.Contains("dt=Battle"));
+
+		Click(Get<UIButton>(result, "button"));
+		Assert.True(Get<ShareController>(result, "shareController").gameObject.activeSelf);
+		Click(Get<UIButton>(result, "button"));
+		RunUntilLoaded(Constants.KariKari);
+		Assert.Equal(Constants.KariKari, Application.loadedLevelName);
+		Assert.True(GameModel.Instance.Map.IsOccupiedArea(1));
+		Assert.True(GameModel.Instance.Map.IsNeedOccupyAnimation());
+		Assert.Equal(1, GameModel.Instance.User.GetBattleWin());
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void ShareGrantsTheNextRewardOnceAndAllReceivedOnlyShowsTheMessage()
+	{
+		StartWithNewCat();
+		var share = SceneBuilder.Make<ShareController>();
+		share.ShowShare("title", "text");
+		int posts = PostMessageSNS.PostCount;
+		Assert.Equal(GameModel.Instance.GetText("PresentGuidancePlate"), Get<UILabel>(share, "guidanceMessage").text);
+
+		Click(Get<UIButton>(share, "ShareButton"));
+		Assert.False(Get<GameObject>(share, "uiComponents").activeSelf);
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(2, GameModel.Instance.Plate.GetNowLevel());
+		Assert.Equal(1, GameModel.Instance.User.CurrentPresentId);
+		Assert.Equal(1, CustomJsonMapper.ToObject<UserData>(PlayerPrefs.GetString("SaveData")).currentPresentId);
+		Assert.Equal(posts + 1, PostMessageSNS.PostCount);
+		Assert.EndsWith("image.png", PostMessageSNS.LastImagePath);
+		Assert.True(Get<GameObject>(share, "uiComponents").activeSelf);
+		Click(Get<UIButton>(share, "ShareButton"));
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(2, GameModel.Instance.Plate.GetNowLevel());
+		Assert.Equal(posts + 2, PostMessageSNS.PostCount);
+
+		GameModel.Instance.User.CurrentPresentId = 5;
+		var last = SceneBuilder.Make<ShareController>();
+		last.ShowShare("title", "text");
+		Assert.Equal(GameModel.Instance.GetText("PresentGuidanceAllItemGet"), Get<UILabel>(last, "guidanceMessage").text);
+		Assert.False(Get<GameObject>(last, "rightArrow").activeSelf);
+		Click(Get<UIButton>(last, "ShareButton"));
+		EngineHost.RunFor(0.5f);
+		Assert.Equal(5, GameModel.Instance.User.CurrentPresentId);
+		Assert.Equal(posts + 3, PostMessageSNS.PostCount);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void AFullMapShowsTotalsThenRebellionStartsTheNextRound()
+	{
+		new GameObject("GAv4").AddComponent<GoogleAnalytics>();
+		MapController map = StartMap(10f, Enumerable.Range(0, 24).ToArray());
+		TotalResultWindow window = Get<TotalResultWindow>(map, "totalResult");
+		TotalResult total = Get<TotalResult>(window, "totalResult");
+		Assert.Equal("0勝0敗", Get<UILabel>(total, "battleText").text);
+		Assert.Equal(GameModel.Instance.GetText("completeWeight", 10f), Get<UILabel>(total, "weightText").text);
+		UIButton next = Get<UIButton>(total, "button");
+		next.onClick.Add(new EventDelegate(total.PressNextButton));
+
+		Click(next);
+		EngineHost.RunFor(5.2f);
+		Assert.Equal(GameModel.Instance.GetText("rebelTitle"), Get<UILabel>(total, "titleText").text);
+		Assert.Equal(2, GameModel.Instance.Map.GetRound());
+		Assert.Equal(1, GameModel.Instance.Map.GetOccupyAreaCount());
+		Assert.True(GameModel.Instance.Map.IsOccupiedArea(0));
+		Assert.InRange(GameModel.Instance.Enemy.GetData(1).EnemyWeight, 8000, 12000);
+		Assert.Equal(5, GoogleAnalytics.instance.Hits.Count(h => h.Contains("dt=MapComplete")));
+
+		Click(next);
+		RunUntilLoaded(Constants.KariKari);
+		Assert.Equal(Constants.KariKari, Application.loadedLevelName);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+}
