@@ -49,6 +49,8 @@ public static class SceneBuilder
 			{
 				bool serialized = f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 				if (!serialized || f.IsNotSerialized || f.IsDefined(typeof(HideInInspector), false)) continue;
+				// Serialized arrays load as empty arrays, never null.
+				if (f.FieldType.IsArray && f.GetValue(c) == null) f.SetValue(c, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 				if (f.FieldType.IsAbstract || !typeof(Object).IsAssignableFrom(f.FieldType) || (Object)f.GetValue(c) != null) continue;
 				bool prefab = f.Name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
 				Object value;

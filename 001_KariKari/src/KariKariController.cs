@@ -54,6 +54,7 @@ public class KariKariController : MonoBehaviour
 		
 		GameModel.Instance.CheckAndLaunchPopup();
 		backGround.SetSpriteImage (Resources.Load<Sprite>("BackGround/" + GameModel.Instance.User.SelectBackGroundName) );
+		TitlePanel = titleScreen.GetComponent<UIPanel>();
 		if (GameModel.Instance.ShowTitleScreen){
 			ShowTitleScreen();
 		}else{
@@ -113,7 +114,6 @@ public class KariKariController : MonoBehaviour
 		GameModel.Instance.ShowMobageAdIconList();
 		titleScreen.gameObject.SetActive(true);
 		KariKariPanel.gameObject.SetActive(false);
-		TitlePanel = titleScreen.GetComponent<UIPanel>();
 		ShowDebugDataResetButton();
 		ShowLoginButton();
 
