@@ -12,14 +12,14 @@ using Xunit;
 
 public abstract class GameTest : IDisposable
 {
-	protected readonly string Data = Path.Combine(Path.GetTempPath(), "kk-test-" + Guid.NewGuid().ToString("N"));
+	readonly string dataFolder = Path.Combine(Path.GetTempPath(), "kk-test-" + Guid.NewGuid().ToString("N"));
 
 	protected GameTest()
 	{
 		EngineHost.Reset();
 		EngineHost.EchoLog = false;
-		EngineHost.PersistentDataPath = Path.Combine(Data, "persistent");
-		EngineHost.TemporaryCachePath = Path.Combine(Data, "cache");
+		EngineHost.PersistentDataPath = Path.Combine(dataFolder, "persistent");
+		EngineHost.TemporaryCachePath = Path.Combine(dataFolder, "cache");
 		SetStatic(typeof(GameModel), "_instance", null);
 		SetStatic(typeof(SceneManager), "inTransition", false);
 		SetStatic(typeof(SceneManager), "currentSceneModel", null);
@@ -34,7 +34,7 @@ public abstract class GameTest : IDisposable
 	public virtual void Dispose()
 	{
 		EngineHost.Reset();
-		if (Directory.Exists(Data)) Directory.Delete(Data, true);
+		if (Directory.Exists(dataFolder)) Directory.Delete(dataFolder, true);
 	}
 
 	protected static object Static(Type type, string name)

@@ -254,7 +254,7 @@ public class ToolTests : GameTest
 	[Fact]
 	public void EditorDataResponseFileReachesTheCallbackAndAMissingOneIsReported()
 	{
-		string folder = EngineHost.ResourcesFolder, temp = Path.Combine(Data, "Resources");
+		string folder = EngineHost.ResourcesFolder, temp = Path.Combine(Application.persistentDataPath, "Resources");
 		try
 		{
 			Directory.CreateDirectory(temp);
