@@ -74,7 +74,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -85,7 +84,6 @@ namespace UnityEngine
 		public static Touch[] touches { get; internal set; }
 		public static int touchCount { get { return touches.Length; } }
 		public static Touch GetTouch(int index) { return touches[index]; }
-		public static bool GetMouseButton(int button) { return button == 0 && mouseIsHeld; }
 		public static bool GetMouseButtonDown(int button) { return button == 0 && mouseIsHeld && !mouseWasHeld; }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && !mouseIsHeld && mouseWasHeld; }
 		static Input() { Reset(); }
@@ -140,7 +138,6 @@ namespace UnityEngine
 			int i;
 			return Values.TryGetValue(key, out v) && int.TryParse(v, out i) ? i : defaultValue;
 		}
-		public static void DeleteKey(string key) { Values.Remove(key); }
 		public static void DeleteAll() { Values.Clear(); }
 		public static void Save() { File.WriteAllText(FilePath, JsonSerializer.Serialize(Values)); }
 	}

@@ -29,7 +29,6 @@ namespace UnityEngine
 		}
 
 		public Rect pixelRect { get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); } }
-		public float aspect { get { return pixelRect.width / pixelRect.height; } }
 
 		// Half the view's height at a distance, in world units.
 		float HalfHeight(float depth)
@@ -98,7 +97,6 @@ namespace UnityEngine
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return current[layerIndex]; }
 		public void SetLayerWeight(int layerIndex, float weight) { weights[layerIndex] = weight; }
-		public float GetLayerWeight(int layerIndex) { return weights[layerIndex]; }
 
 		internal override void Tick(float dt)
 		{
@@ -130,19 +128,16 @@ namespace UnityEngine
 		public bool isPlaying { get; private set; }
 		public bool isPaused { get; private set; }
 
+		// Without the flag each acts on the system and its children, as the engine's defaults do.
 		public void Play() { Play(true); }
 		public void Play(bool withChildren) { Each(withChildren, p => { p.isPlaying = true; p.isPaused = false; }); }
 		public void Stop() { Stop(true); }
 		public void Stop(bool withChildren) { Each(withChildren, p => { p.isPlaying = false; p.time = 0; }); }
-		public void Pause() { Pause(true); }
-		public void Pause(bool withChildren) { Each(withChildren, p => { if (p.isPlaying) { p.isPlaying = false; p.isPaused = true; } }); }
-		public void Clear() { Clear(true); }
-		public void Clear(bool withChildren) { Each(withChildren, p => p.time = 0); }
-		public bool IsAlive() { return IsAlive(true); }
-		public bool IsAlive(bool withChildren)
+		public void Pause() { Each(true, p => { if (p.isPlaying) { p.isPlaying = false; p.isPaused = true; } }); }
+		public void Clear() { Each(true, p => p.time = 0); }
+		public bool IsAlive()
 		{
-			return (withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this })
-				.Any(p => (p.isPlaying || p.isPaused) && (p.loop || p.time < p.duration));
+			return GetComponentsInChildren<ParticleSystem>(true).Any(p => (p.isPlaying || p.isPaused) && (p.loop || p.time < p.duration));
 		}
 		void Each(bool withChildren, Action<ParticleSystem> act)
 		{
@@ -154,7 +149,6 @@ namespace UnityEngine
 	public class Collider : Component
 	{
 		public bool enabled = true;
-		public bool isTrigger;
 	}
 
 	public class BoxCollider : Collider
@@ -252,7 +246,6 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public bool loop;
-		public float volume = 1f;
 		public bool isPlaying { get; private set; }
 		bool paused;
 
@@ -274,8 +267,6 @@ namespace UnityEngine
 		static readonly string[] builtIn = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI" };
 		public static int NameToLayer(string layerName)
 		{
-			int layer;
-			if (EngineHost.Layers.TryGetValue(layerName, out layer)) return layer;
 			return Array.IndexOf(builtIn, layerName);
 		}
 	}

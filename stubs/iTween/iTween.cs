@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class iTween : MonoBehaviour
 {
-	public enum EaseType { linear, easeInSine, easeOutSine }
+	public enum EaseType { linear, easeOutSine }
 
 	enum Kind { Move, Scale, Value }
 
@@ -85,7 +85,6 @@ public class iTween : MonoBehaviour
 	{
 		switch (easeType)
 		{
-			case EaseType.easeInSine: return 1f - Mathf.Cos(t * Mathf.PI / 2f);
 			case EaseType.easeOutSine: return Mathf.Sin(t * Mathf.PI / 2f);
 			default: return t;
 		}
