@@ -229,6 +229,11 @@ public class ToolRulesTests : GameTest
 		Assert.Equal(1, finished);
 		EngineHost.RunFor(1f);
 		Assert.Equal(1, finished);
+		tweener.PlayBackward(true, 2);
+		EngineHost.RunFor(0.9f);
+		Assert.Equal(1, finished);
+		EngineHost.RunFor(0.2f);
+		Assert.Equal(2, finished);
 
 		UITweener fullTween = full.GetComponentInChildren<UITweener>();
 		Assert.Equal(1f, fullTween.tweenFactor);

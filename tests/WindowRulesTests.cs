@@ -33,6 +33,32 @@ public class WindowRulesTests : GameTest
 		Assert.Equal("&ec=MapComplete&ea=CompleteRoundTime2&el=Time::2:5&ev=125", GoogleAnalyticsEventHelper.CreateMapCompleteTimeEvent(2, 2, 5).ToWWW());
 	}
 
+	[Fact]
+	public void InformationBarDropsThePendingSlideWhenItSwitchesTypeOrHides()
+	{
+		CommonObject common = StartWithNewCat();
+		InformationBar bar = Get<InformationBar>(common, "informationBar");
+		UILabel text = Get<UILabel>(bar, "informationText");
+		var data = GameModel.Instance.InformationMaster.Data;
+		GameModel.Instance.ShowInformationBar("map");
+		EngineHost.RunFor(5.2f);
+		GameModel.Instance.ShowInformationBar("battle");
+		EngineHost.RunFor(4.9f);
+		Assert.Equal(data.Find(x => x.Type == "battle").Text, text.text);
+		Assert.Equal(0f, text.transform.localPosition.y, 3);
+		EngineHost.RunFor(1.3f);
+		Assert.Equal(data.FindLast(x => x.Type == "battle").Text, text.text);
+		EngineHost.RunFor(5.1f);
+		Assert.Equal(data.FindLast(x => x.Type == "battle").Text, text.text);
+
+		GameModel.Instance.ShowInformationBar("karikari");
+		EngineHost.RunFor(5.2f);
+		bar.HideInformationBar();
+		EngineHost.RunFor(7f);
+		Assert.Equal(data.Find(x => x.Type == "karikari").Text, text.text);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
 	[Theory]
 	[InlineData(true, 0.3f, 0f, true)]
 	[InlineData(true, 0.5f, 1f, false)]

@@ -21,7 +21,7 @@ public class InformationBar : MonoBehaviour {
 
 	public void ShowInformationBar(string type){
 
-		StopAllCoroutines();
+		HideInformationBar();
 
 
 		textDatas.Clear();
@@ -52,6 +52,9 @@ public class InformationBar : MonoBehaviour {
 	public void HideInformationBar(){
 		textDatas.Clear();
 		StopAllCoroutines();
+		// The pending slide and its callback go too, so they never run on the next list.
+		iTween.Stop(informationText.gameObject);
+		moveCallBack = null;
 	}
 
 	/// <summary>

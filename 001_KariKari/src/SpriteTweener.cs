@@ -153,8 +153,9 @@ public class SpriteTweener : MonoBehaviour
 
 	private IEnumerator UpdateTweener ()
 	{
-		// Checks once per frame; when tweenFactor reaches 1, every onFinished delegate runs once.
-		while (tweenFactor < 1) {
+		// Checks once per frame; when tweenFactor reaches the end of its direction (1 forward, 0
+		// backward), every onFinished delegate runs once.
+		while (isFoward ? tweenFactor < 1 : tweenFactor > 0) {
 			UpdateTweenFactor ();
 			yield return null;
 		}
