@@ -1,5 +1,7 @@
-// The scenes the start plays, built in code as the engine's scene files would hold them: the parts every
-// scene shares ("UI Root" with its camera and the CommonObject with its prefabs) and the first scene.
+// The scenes the game loads, built in code as the engine's scene and prefab files would hold them: the parts
+// every scene shares ("UI Root" with its camera and the CommonObject with its prefabs), the first scene,
+// and the naming, feeding, map and debug scenes that Build makes when the engine loads them.
+using KariKari;
 using UnityEngine;
 
 public static class GameScenes
@@ -43,6 +45,25 @@ public static class GameScenes
 		}
 	}
 
+	/// <summary>What the engine loads for a scene: the shared parts and the named scene's own.</summary>
+	public static void Build(string sceneName)
+	{
+		BuildCommon();
+		if (sceneName == "NameSettingScene") BuildNameSetting();
+		else if (sceneName == "KariKariScene") BuildFeeding();
+		else if (sceneName == "MapScene") BuildMap();
+		else if (sceneName == "DebugScene") BuildDebugScene();
+	}
+
+	/// <summary>The title's controller, with its debug button template and a labelled start button.</summary>
+	public static TitleController BuildTitle()
+	{
+		var title = SceneBuilder.Make<TitleController>();
+		EngineHost.Set(title, "uiButtonPrefab", ButtonPrefab());
+		SceneBuilder.Child("Label", Field<UIButton>(title, "GameStartButton").transform).AddComponent<UILabel>();
+		return title;
+	}
+
 	/// <summary>The naming scene's controller with its parts; names are up to eight characters.</summary>
 	public static NameSettingController BuildNameSetting()
 	{
@@ -62,6 +83,142 @@ public static class GameScenes
 		foreach (string part in new[] { "eyePositions", "eyeScales", "mouthPositions", "mouthScales" })
 			EngineHost.Set(neko, part, new[] { Vector3.one, Vector3.one, Vector3.one });
 		Field<Animator>(neko, "animator").DefineLayers(3);
+	}
+
+	// What scene and prefab data hold below the builder's depth: every reference filled, a label on each button.
+	public static void Complete(Component part)
+	{
+		foreach (MonoBehaviour b in part.GetComponentsInChildren<MonoBehaviour>(true)) SceneBuilder.Fill(b);
+		foreach (UIButton b in part.GetComponentsInChildren<UIButton>(true))
+			if (b.GetComponentInChildren<UILabel>() == null) SceneBuilder.Child("Label", b.transform).AddComponent<UILabel>();
+		foreach (ParticleSpawnar b in part.GetComponentsInChildren<ParticleSpawnar>(true))
+		{
+			var effect = new GameObject("effect").AddComponent<ParticleSystem>();
+			EngineHost.MarkAsset(effect.gameObject);
+			EngineHost.Set(b, "particleSys_Prefab", new[] { effect });
+		}
+	}
+
+	static void CompletePrefab(Component prefab)
+	{
+		Complete(prefab);
+		EngineHost.MarkAsset(prefab.gameObject);
+	}
+
+	public static GameObject ButtonPrefab()
+	{
+		var button = SceneBuilder.Prefab<UIButton>("uiButtonPrefab");
+		button.gameObject.AddComponent<UISprite>();
+		SceneBuilder.Child("Label", button.transform).AddComponent<UILabel>();
+		EngineHost.MarkAsset(button.gameObject);
+		return button.gameObject;
+	}
+
+	/// <summary>The feeding scene's controller with its parts: the cat, paw, plate, facilities, title and battle button.</summary>
+	public static KariKariController BuildFeeding()
+	{
+		using (EngineHost.Loading())
+		{
+			var feeding = SceneBuilder.Make<KariKariController>();
+			EngineHost.Set(feeding, "uiButtonPrefab", ButtonPrefab());
+			DressNeko(Field<MyNeko>(feeding, "myneko"));
+			Field<Animator>(Field<MyNekoThoughtBalloon>(Field<MyNeko>(feeding, "myneko"), "thoughtBalloon"), "animator").Play("hide");
+			Field<TitleScreen>(feeding, "titleScreen").gameObject.AddComponent<UIPanel>();
+			Field<TransitionButton>(feeding, "battleTransitionButton").gameObject.AddComponent<UIButton>();
+			for (int id = 1; id <= 8; id++)
+				SceneBuilder.Make<OneFacility>("facility" + id, Field<FacilityIconList>(Field<Facility>(feeding, "facility"), "icons").transform);
+			for (int id = 1; id <= 7; id++)
+			{
+				var chara = SceneBuilder.Make<FacilityChara>("chara" + id, Field<FacilityCharaManager>(feeding, "charaManager").transform);
+				Field<Animator>(chara, "animator").DefineLayers(7);
+				Field<Animator>(chara, "animator").Play("hide");
+			}
+			Complete(feeding);
+			PlateImage plate = Field<PlateImage>(Field<PlateSrc>(Field<Plate>(feeding, "plate"), "plateSrc"), "PlateImage_Prefab");
+			EngineHost.Set(plate.gameObject.AddComponent<EatCollision>(), "plateImage", plate);
+			CompletePrefab(plate);
+			MyNekoEatTrigger mouth = Field<MyNekoEatTrigger>(Field<MyNeko>(feeding, "myneko"), "eatTrigger");
+			EngineHost.Set(mouth, "boxCollider", mouth.gameObject.AddComponent<BoxCollider>());
+			SpriteTweener weightTween = Field<SpriteTweener>(Field<FontParticle>(Field<MyNeko>(feeding, "myneko"), "fontParticlePrefab"), "spriteTweener");
+			EngineHost.Set(weightTween, "tweeners", new UITweener[] { weightTween.gameObject.AddComponent<TweenScale>() });
+			CompletePrefab(weightTween.transform.parent);
+			CompletePrefab(Field<FortuneKariKari>(feeding, "fortuneKariKariPrefab"));
+			return feeding;
+		}
+	}
+
+	public static readonly Color AreaNormal = new Color(0.5f, 0.5f, 0.5f), AreaSelectable = Color.white, AreaSelected = new Color(1f, 1f, 0f), AreaOccupied = new Color(1f, 0f, 0f);
+
+	static T Tween<T>(Transform parent, string name) where T : UITweener
+	{
+		T tween = SceneBuilder.Child(name, parent).AddComponent<T>();
+		tween.enabled = false;
+		return tween;
+	}
+
+	// An area as its prefab holds it: the area image sized like the layout, its colours, a button with collider and sprite.
+	static GameObject AreaPrefab()
+	{
+		Area area = SceneBuilder.Prefab<Area>("areaPrefab");
+		area.areaImage.gameObject.AddComponent<UI2DSprite>().sprite2D = Sprite.Create(new Texture2D(960, 640), new Rect(0, 0, 960, 640), Vector2.zero);
+		EngineHost.Set(area.areaImage, "m_normalColor", AreaNormal);
+		EngineHost.Set(area.areaImage, "m_selectableColor", AreaSelectable);
+		EngineHost.Set(area.areaImage, "m_selectedColor", AreaSelected);
+		EngineHost.Set(area.areaImage, "m_occupiedColor", AreaOccupied);
+		GameObject button = Field<UIButton>(area, "button").gameObject;
+		button.AddComponent<BoxCollider>();
+		button.AddComponent<UISprite>();
+		EngineHost.MarkAsset(area.gameObject);
+		return area.gameObject;
+	}
+
+	static void DressBattleNeko(BattleNeko neko)
+	{
+		EngineHost.Set(neko, "startAnim", Tween<TweenScale>(neko.transform, "startAnim"));
+		EngineHost.Set(neko, "battleAnim", new UITweener[] { Tween<TweenScale>(neko.transform, "attack1"), Tween<TweenScale>(neko.transform, "attack2") });
+	}
+
+	/// <summary>The map scene's controller with its parts, the map layout, the cat and the windows' tweens.</summary>
+	public static MapController BuildMap()
+	{
+		EngineHost.LevelName = Constants.Map;
+		var map = SceneBuilder.Make<MapController>("MapController");
+		AreaMap areaMap = Field<AreaMap>(map, "areaMap");
+		EngineHost.Set(areaMap, "mapSettingData", Resources.Load<TextAsset>("Map/mapSettingData"));
+		EngineHost.Set(areaMap, "areaPrefab", AreaPrefab());
+		DressNeko(Field<MyNeko>(map, "myneko"));
+		SceneBuilder.Child("Label", Field<GameObject>(map, "NekoComment").transform).AddComponent<UILabel>();
+		CameraManager cameras = Field<CameraManager>(map, "cameraManager");
+		cameras.transform.localScale = Vector3.one * 0.005f;
+		EngineHost.Set(cameras, "availableMoveRect", new Rect(-480, -320, 960, 640));
+		BattleWindow battle = Field<BattleWindow>(map, "battleWindow");
+		DressBattleNeko(Field<BattleNeko>(battle, "myNeko"));
+		DressBattleNeko(Field<BattleNeko>(battle, "enemyNeko"));
+		ResultWindow result = Field<ResultWindow>(battle, "m_ReultWindow_PreFab");
+		EngineHost.Set(result, "openAnim", Tween<TweenScale>(result.transform, "openAnim"));
+		EngineHost.MarkAsset(result.gameObject);
+		TotalResult total = Field<TotalResult>(Field<TotalResultWindow>(map, "totalResult"), "totalResultPrefab");
+		EngineHost.Set(total, "openAnim", Tween<TweenScale>(total.transform, "openAnim"));
+		EngineHost.Set(total, "ribonAnim", Tween<TweenScale>(total.transform, "ribonAnim"));
+		EngineHost.MarkAsset(total.gameObject);
+		return map;
+	}
+
+	/// <summary>The debug scene's controller with a control for each of the eight facilities.</summary>
+	public static DebugSceneController BuildDebugScene()
+	{
+		using (EngineHost.Loading())
+		{
+			var scene = SceneBuilder.Make<DebugSceneController>();
+			var controls = new DebugFacilityControl[8];
+			for (int i = 0; i < controls.Length; i++)
+			{
+				controls[i] = SceneBuilder.Make<DebugFacilityControl>("Facility" + (i + 1), scene.transform);
+				EngineHost.Set(controls[i], "facilityId", i + 1);
+			}
+			EngineHost.Set(scene, "facilityControls", controls);
+			return scene;
+		}
 	}
 
 	public static Sprite Blank(int width, int height)

@@ -1,5 +1,6 @@
-// The start: plays the engine's part for the first scene. It builds that scene, runs frames until the
-// curtain has closed and the next scene has loaded, and prints the engine's log and the scene reached.
+// The start: plays the engine's part. It builds the first scene, runs frames until the curtain has closed
+// and the next scene has loaded (each scene built by GameScenes.Build as the engine loads it), and prints
+// the engine's log, the scene reached and the objects it holds.
 // With --name, it also plays the naming scene: types the cat's name, presses start, and on reaching
 // the feeding scene sends the app to the background, which saves the game.
 using System;
@@ -20,11 +21,7 @@ public static class Program
 		EngineHost.PersistentDataPath = Path.GetFullPath(Path.Combine(data, "persistent"));
 		EngineHost.TemporaryCachePath = Path.GetFullPath(Path.Combine(data, "cache"));
 
-		EngineHost.SceneLoaded += name =>
-		{
-			GameScenes.BuildCommon();
-			if (name == "NameSettingScene" && catName != null) GameScenes.BuildNameSetting();
-		};
+		EngineHost.SceneLoaded += GameScenes.Build;
 		GameScenes.BuildFirst();
 
 		string reached = Run(GameScenes.First);
@@ -36,6 +33,14 @@ public static class Program
 			EngineHost.Pause(true);
 		}
 		Console.WriteLine("Scene reached: " + reached);
+		foreach (UnityEngine.Object found in UnityEngine.Object.FindObjectsOfType(typeof(GameObject)))
+		{
+			Transform root = ((GameObject)found).transform;
+			if (root.parent != null) continue;
+			var parts = new string[root.childCount];
+			for (int i = 0; i < parts.Length; i++) parts[i] = root.GetChild(i).name;
+			Console.WriteLine("  " + root.name + ": " + string.Join(", ", parts));
+		}
 		return reached == GameScenes.First ? 1 : 0;
 	}
 

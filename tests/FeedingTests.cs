@@ -6,43 +6,12 @@ using Xunit;
 
 public class FeedingTests : GameTest
 {
-	// What scene and prefab data hold below the builder's depth: every reference filled, a label on each button.
-	static void Complete(Component part)
-	{
-		foreach (MonoBehaviour b in part.GetComponentsInChildren<MonoBehaviour>(true)) SceneBuilder.Fill(b);
-		foreach (UIButton b in part.GetComponentsInChildren<UIButton>(true))
-			if (b.GetComponentInChildren<UILabel>() == null) SceneBuilder.Child("Label", b.transform).AddComponent<UILabel>();
-		foreach (ParticleSpawnar b in part.GetComponentsInChildren<ParticleSpawnar>(true))
-		{
-			var effect = new GameObject("effect").AddComponent<ParticleSystem>();
-			EngineHost.MarkAsset(effect.gameObject);
-			EngineHost.Set(b, "particleSys_Prefab", new[] { effect });
-		}
-	}
-
-	static void CompletePrefab(Component prefab)
-	{
-		Complete(prefab);
-		EngineHost.MarkAsset(prefab.gameObject);
-	}
-
-	static GameObject ButtonPrefab()
-	{
-		var button = SceneBuilder.Prefab<UIButton>("uiButtonPrefab");
-		button.gameObject.AddComponent<UISprite>();
-		SceneBuilder.Child("Label", button.transform).AddComponent<UILabel>();
-		EngineHost.MarkAsset(button.gameObject);
-		return button.gameObject;
-	}
-
 	[Fact]
 	public void TitleStartGoesToNamingOnFirstPlayAndDebugResetWipesTheSave()
 	{
 		StartWithNewCat();
 		GameModel.Instance.Save();
-		var title = SceneBuilder.Make<TitleController>();
-		EngineHost.Set(title, "uiButtonPrefab", ButtonPrefab());
-		SceneBuilder.Child("Label", Get<UIButton>(title, "GameStartButton").transform).AddComponent<UILabel>();
+		TitleController title = GameScenes.BuildTitle();
 		EngineHost.Frame();
 
 		UIButton reset = Get<UIRoot>(title, "uiRoot").GetComponentInChildren<UIButton>();
@@ -91,45 +60,12 @@ public class FeedingTests : GameTest
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// The feeding scene's controller with its parts, over the shared parts and a new cat.
-	static KariKariController Feeding()
-	{
-		using (EngineHost.Loading())
-		{
-			var feeding = SceneBuilder.Make<KariKariController>();
-			EngineHost.Set(feeding, "uiButtonPrefab", ButtonPrefab());
-			GameScenes.DressNeko(Get<MyNeko>(feeding, "myneko"));
-			Get<Animator>(Get<MyNekoThoughtBalloon>(Get<MyNeko>(feeding, "myneko"), "thoughtBalloon"), "animator").Play("hide");
-			Get<TitleScreen>(feeding, "titleScreen").gameObject.AddComponent<UIPanel>();
-			Get<TransitionButton>(feeding, "battleTransitionButton").gameObject.AddComponent<UIButton>();
-			for (int id = 1; id <= 8; id++)
-				SceneBuilder.Make<OneFacility>("facility" + id, Get<FacilityIconList>(Get<Facility>(feeding, "facility"), "icons").transform);
-			for (int id = 1; id <= 7; id++)
-			{
-				var chara = SceneBuilder.Make<FacilityChara>("chara" + id, Get<FacilityCharaManager>(feeding, "charaManager").transform);
-				Get<Animator>(chara, "animator").DefineLayers(7);
-				Get<Animator>(chara, "animator").Play("hide");
-			}
-			Complete(feeding);
-			PlateImage plate = Get<PlateImage>(Get<PlateSrc>(Get<Plate>(feeding, "plate"), "plateSrc"), "PlateImage_Prefab");
-			EngineHost.Set(plate.gameObject.AddComponent<EatCollision>(), "plateImage", plate);
-			CompletePrefab(plate);
-			MyNekoEatTrigger mouth = Get<MyNekoEatTrigger>(Get<MyNeko>(feeding, "myneko"), "eatTrigger");
-			EngineHost.Set(mouth, "boxCollider", mouth.gameObject.AddComponent<BoxCollider>());
-			SpriteTweener weightTween = Get<SpriteTweener>(Get<FontParticle>(Get<MyNeko>(feeding, "myneko"), "fontParticlePrefab"), "spriteTweener");
-			EngineHost.Set(weightTween, "tweeners", new UITweener[] { weightTween.gameObject.AddComponent<TweenScale>() });
-			CompletePrefab(weightTween.transform.parent);
-			CompletePrefab(Get<FortuneKariKari>(feeding, "fortuneKariKariPrefab"));
-			return feeding;
-		}
-	}
-
 	[Fact]
 	public void TitleOverFeedingFadesOutOnTapAndShowsThePanelInfoBarAndFirstTutorial()
 	{
 		StartWithNewCat();
 		GameModel.Instance.ShowTitleScreen = true;
-		KariKariController feeding = Feeding();
+		KariKariController feeding = GameScenes.BuildFeeding();
 		EngineHost.Frame();
 		TitleScreen title = Get<TitleScreen>(feeding, "titleScreen");
 		Assert.True(title.gameObject.activeSelf);
@@ -153,7 +89,7 @@ public class FeedingTests : GameTest
 	public void PawTapsAddFoodCountCombosGiveABonusEveryTwentiethAndStopAtTheLimit()
 	{
 		StartWithNewCat();
-		KariKariController feeding = Feeding();
+		KariKariController feeding = GameScenes.BuildFeeding();
 		EngineHost.Frame();
 		GameObject paw = Get<NekoPaw>(feeding, "nekoPaw").gameObject;
 		Combo combo = Get<Combo>(feeding, "combo");
@@ -183,13 +119,13 @@ public class FeedingTests : GameTest
 		NowFood now; TimeRemaining remaining; FoodFrame frame; KariKariController feeding;
 		using (EngineHost.Loading())
 		{
-			feeding = Feeding();
+			feeding = GameScenes.BuildFeeding();
 			EngineHost.Set(Get<MountKariKari>(feeding, "mountKariKari"), "maxHeightRateInBG", 1f);
 			Get<UIWidget>(Get<MountKariKari>(feeding, "mountKariKari"), "background").height = 400;
 			now = SceneBuilder.Make<NowFood>();
 			remaining = SceneBuilder.Make<TimeRemaining>();
 			frame = SceneBuilder.Make<FoodFrame>();
-			Complete(remaining);
+			GameScenes.Complete(remaining);
 		}
 		EngineHost.Frames(2);
 
@@ -214,7 +150,7 @@ public class FeedingTests : GameTest
 	{
 		StartWithNewCat();
 		Data.nekoWeight = 9.95f;
-		KariKariController feeding = Feeding();
+		KariKariController feeding = GameScenes.BuildFeeding();
 		EngineHost.Frame();
 		PlateSrc source = Get<PlateSrc>(Get<Plate>(feeding, "plate"), "plateSrc");
 		MyNeko neko = Get<MyNeko>(feeding, "myneko");
@@ -246,7 +182,7 @@ public class FeedingTests : GameTest
 		NekoWeight weight; MapNekoWeight mapWeight; KariKariController feeding;
 		using (EngineHost.Loading())
 		{
-			feeding = Feeding();
+			feeding = GameScenes.BuildFeeding();
 			weight = SceneBuilder.Make<NekoWeight>();
 			mapWeight = SceneBuilder.Make<MapNekoWeight>();
 			mapWeight.gameObject.AddComponent<UILabel>();
@@ -273,7 +209,7 @@ public class FeedingTests : GameTest
 		GameModel.Instance.Food.UpdateFoodLimit(200000);
 		GameModel.Instance.Food.AddFoods(100000 + 20 + 90);
 		EngineHost.LevelName = "KariKariScene";
-		KariKariController feeding = Feeding();
+		KariKariController feeding = GameScenes.BuildFeeding();
 		EngineHost.Frame();
 		OneFacility[] icons = Get<Facility>(feeding, "facility").GetComponentsInChildren<OneFacility>(true);
 		FacilityWindow window = Get<FacilityWindow>(Get<Facility>(feeding, "facility"), "window");
@@ -314,7 +250,7 @@ public class FeedingTests : GameTest
 		for (int id = 0; id < Data.tutorialFlag.Length; id++) GameModel.Instance.User.SetTutorialEnded(id);
 		Data.FortuneWinProbablity = 100f;
 		GameModel.Instance.Food.AddFoods(10);
-		KariKariController feeding = Feeding();
+		KariKariController feeding = GameScenes.BuildFeeding();
 		EngineHost.RunFor(1.2f);
 		var kibble = Get<FortuneKariKari>(feeding, "fortuneKariKariInstance");
 		Assert.True(kibble != null);
@@ -341,7 +277,7 @@ public class FeedingTests : GameTest
 		StartWithNewCat();
 		Data.nekoWeight = 100f;
 		EngineHost.LevelName = "KariKariScene";
-		KariKariController feeding = Feeding();
+		KariKariController feeding = GameScenes.BuildFeeding();
 		TransitionButton button = Get<TransitionButton>(feeding, "battleTransitionButton");
 		EngineHost.RunFor(12.2f, 0.1f);
 		Assert.True(Get<Animator>(Get<TutorialBalloon>(button, "tutorialBalloon"), "animator").GetCurrentAnimatorStateInfo(0).IsName("open"));

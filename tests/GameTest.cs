@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
 	{
 		EngineHost.Reset();
 		EngineHost.EchoLog = false;
+		EngineHost.SceneLoaded += GameScenes.Build;
 		EngineHost.PersistentDataPath = Path.Combine(dataFolder, "persistent");
 		EngineHost.TemporaryCachePath = Path.Combine(dataFolder, "cache");
 		SetStatic(typeof(GameModel), "_instance", null);

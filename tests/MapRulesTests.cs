@@ -151,7 +151,7 @@ public class MapRulesTests : GameTest
 		var order = new List<int>();
 		for (int i = 0; i < 5; i++) { areas.OnSelectForward(); order.Add(areas.GetNowSelectedArea().areaID); }
 		Assert.Equal(new List<int> { 1, 4, 2, 3, 1 }, order);
-		Assert.Equal(MapTests.Selected, MapTests.ColorOf(MapTests.AreaOf(map, 1)));
+		Assert.Equal(GameScenes.AreaSelected, MapTests.ColorOf(MapTests.AreaOf(map, 1)));
 		Assert.Equal(1, MapTests.AreaOf(map, 1).GetComponentInChildren<UISprite>().depth);
 		Assert.Equal(0, MapTests.AreaOf(map, 3).GetComponentInChildren<UISprite>().depth);
 		areas.OnSelectBackward();

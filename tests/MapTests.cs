@@ -5,63 +5,6 @@ using Xunit;
 
 public class MapTests : GameTest
 {
-	internal static readonly Color Normal = new Color(0.5f, 0.5f, 0.5f), Selectable = Color.white, Selected = new Color(1f, 1f, 0f), Occupied = new Color(1f, 0f, 0f);
-
-	internal static T Tween<T>(Transform parent, string name) where T : UITweener
-	{
-		T tween = SceneBuilder.Child(name, parent).AddComponent<T>();
-		tween.enabled = false;
-		return tween;
-	}
-
-	// An area as its prefab holds it: the area image sized like the layout, its colours, a button with collider and sprite.
-	static GameObject AreaPrefab()
-	{
-		Area area = SceneBuilder.Prefab<Area>("areaPrefab");
-		area.areaImage.gameObject.AddComponent<UI2DSprite>().sprite2D = Sprite.Create(new Texture2D(960, 640), new Rect(0, 0, 960, 640), Vector2.zero);
-		EngineHost.Set(area.areaImage, "m_normalColor", Normal);
-		EngineHost.Set(area.areaImage, "m_selectableColor", Selectable);
-		EngineHost.Set(area.areaImage, "m_selectedColor", Selected);
-		EngineHost.Set(area.areaImage, "m_occupiedColor", Occupied);
-		GameObject button = Get<UIButton>(area, "button").gameObject;
-		button.AddComponent<BoxCollider>();
-		button.AddComponent<UISprite>();
-		EngineHost.MarkAsset(area.gameObject);
-		return area.gameObject;
-	}
-
-	static void DressBattleNeko(BattleNeko neko)
-	{
-		EngineHost.Set(neko, "startAnim", Tween<TweenScale>(neko.transform, "startAnim"));
-		EngineHost.Set(neko, "battleAnim", new UITweener[] { Tween<TweenScale>(neko.transform, "attack1"), Tween<TweenScale>(neko.transform, "attack2") });
-	}
-
-	/// <summary>The map scene's controller with its parts, the map layout, the cat and the windows' tweens.</summary>
-	internal static MapController BuildMap()
-	{
-		EngineHost.LevelName = Constants.Map;
-		var map = SceneBuilder.Make<MapController>("MapController");
-		AreaMap areaMap = Get<AreaMap>(map, "areaMap");
-		EngineHost.Set(areaMap, "mapSettingData", Resources.Load<TextAsset>("Map/mapSettingData"));
-		EngineHost.Set(areaMap, "areaPrefab", AreaPrefab());
-		GameScenes.DressNeko(Get<MyNeko>(map, "myneko"));
-		SceneBuilder.Child("Label", Get<GameObject>(map, "NekoComment").transform).AddComponent<UILabel>();
-		CameraManager cameras = Get<CameraManager>(map, "cameraManager");
-		cameras.transform.localScale = Vector3.one * 0.005f;
-		EngineHost.Set(cameras, "availableMoveRect", new Rect(-480, -320, 960, 640));
-		BattleWindow battle = Get<BattleWindow>(map, "battleWindow");
-		DressBattleNeko(Get<BattleNeko>(battle, "myNeko"));
-		DressBattleNeko(Get<BattleNeko>(battle, "enemyNeko"));
-		ResultWindow result = Get<ResultWindow>(battle, "m_ReultWindow_PreFab");
-		EngineHost.Set(result, "openAnim", Tween<TweenScale>(result.transform, "openAnim"));
-		EngineHost.MarkAsset(result.gameObject);
-		TotalResult total = Get<TotalResult>(Get<TotalResultWindow>(map, "totalResult"), "totalResultPrefab");
-		EngineHost.Set(total, "openAnim", Tween<TweenScale>(total.transform, "openAnim"));
-		EngineHost.Set(total, "ribonAnim", Tween<TweenScale>(total.transform, "ribonAnim"));
-		EngineHost.MarkAsset(total.gameObject);
-		return map;
-	}
-
 	internal static Area AreaOf(MapController map, int id)
 	{
 		return Get<AreaMap>(map, "areaMap").GetComponentsInChildren<Area>().First(a => a.areaID == id);
@@ -77,13 +20,13 @@ public class MapTests : GameTest
 		GameModel.Instance.Map.SetRoundNumber(2);
 		GameModel.Instance.Map.SetOccupyArea(1);
 		GameModel.Instance.Map.SetNeedOccupyAnimation(true);
-		MapController map = BuildMap();
+		MapController map = GameScenes.BuildMap();
 		EngineHost.Frame();
 
 		Assert.Equal(24, Get<AreaMap>(map, "areaMap").GetComponentsInChildren<Area>().Length);
 		Assert.Equal(new Vector3(-80, 80, 0), AreaOf(map, 0).transform.localPosition);
-		Assert.Equal(Occupied, ColorOf(AreaOf(map, 0)));
-		Assert.Equal(Normal, ColorOf(AreaOf(map, 1)));
+		Assert.Equal(GameScenes.AreaOccupied, ColorOf(AreaOf(map, 0)));
+		Assert.Equal(GameScenes.AreaNormal, ColorOf(AreaOf(map, 1)));
 		Assert.Equal(GameModel.Instance.GetText("round", 2), Get<UILabel>(map, "roundLabel").text);
 		Assert.True(Get<UILabel>(map, "roundLabel").gameObject.activeSelf);
 		Assert.Equal(1f / 23f, Get<UIProgressBar>(Get<MapProgressBar>(map, "progressBar"), "progressBar").value, 4);
@@ -96,8 +39,8 @@ public class MapTests : GameTest
 		Assert.False(AreaOf(map, 1).isOccupiedArea());
 		EngineHost.RunFor(3.2f);
 		Assert.True(AreaOf(map, 1).isOccupiedArea());
-		Assert.Equal(Occupied, ColorOf(AreaOf(map, 1)));
-		Assert.Equal(Selectable, ColorOf(AreaOf(map, 5)));
+		Assert.Equal(GameScenes.AreaOccupied, ColorOf(AreaOf(map, 1)));
+		Assert.Equal(GameScenes.AreaSelectable, ColorOf(AreaOf(map, 5)));
 		Assert.False(GameModel.Instance.Map.IsNeedOccupyAnimation());
 
 		GameObject sensor = Get<WidgetPressSencor>(map, "zoomSencor").gameObject;
@@ -135,7 +78,7 @@ public class MapTests : GameTest
 		GameModel.Instance.User.NekoName = "Tama";
 		GameModel.Instance.User.SetTutorialEnded(4);
 		GameModel.Instance.MyNeko.AddNekoWeight(catWeight - GameModel.Instance.Food.NekoWeight);
-		MapController map = BuildMap();
+		MapController map = GameScenes.BuildMap();
 		EngineHost.RunFor(1f);
 		return map;
 	}

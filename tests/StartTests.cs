@@ -18,23 +18,49 @@ public class StartTests : GameTest
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	[Fact]
-	public void StartWithSaveLoadsFeedingScene()
+	// A saved cat, then a new start of the program: the first scene, with the engine's scene-loaded handler.
+	static KariKariController StartFromSave()
 	{
 		StartWithNewCat();
 		GameModel.Instance.User.NekoName = "Tama";
-		string save = GameModel.Instance.GetSaveData();
-		PlayerPrefs.SetString("SaveData", save);
+		PlayerPrefs.SetString("SaveData", GameModel.Instance.GetSaveData());
 		PlayerPrefs.Save();
 		EngineHost.Reset();
 		EngineHost.EchoLog = false;
 		SetStatic(typeof(GameModel), "_instance", null);
+		EngineHost.SceneLoaded += GameScenes.Build;
 
 		GameScenes.BuildFirst();
 		RunUntilLoaded("KariKariScene");
-
-		Assert.Equal("KariKariScene", Application.loadedLevelName);
 		Assert.Equal("Tama", GameModel.Instance.User.NekoName);
+		return (KariKariController)Object.FindObjectOfType(typeof(KariKariController));
+	}
+
+	[Fact]
+	public void StartWithSaveBuildsTheFeedingSceneWhoseBattleButtonLoadsTheMap()
+	{
+		KariKariController feeding = StartFromSave();
+		foreach (string part in new[] { "nekoPaw", "plate", "myneko", "titleScreen", "battleTransitionButton" })
+			Assert.NotNull(Get<Component>(feeding, part));
+
+		UICamera.Press(Get<TransitionButton>(feeding, "battleTransitionButton").gameObject);
+		RunUntilLoaded("MapScene");
+		var areas = (AreaMap)Object.FindObjectOfType(typeof(AreaMap));
+		Assert.Equal(24, areas.GetComponentsInChildren<Area>().Length);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
+	public void TheSettingsWindowsDebugButtonLoadsTheDebugScene()
+	{
+		UICamera.Press(Get<TitleScreen>(StartFromSave(), "titleScreen").gameObject);
+		EngineHost.RunFor(2.5f);
+		var open = (SettingOpenButton)Object.FindObjectOfType(typeof(SettingOpenButton));
+		UICamera.Press(Get<UIButton>(open, "uiButton").gameObject);
+		UICamera.Press(Get<UIButton>(Get<SettingWindow>(open, "settingWindowInst"), "closeButton").transform.GetChild(1).gameObject);
+		RunUntilLoaded("DebugScene");
+		Assert.NotNull(Object.FindObjectOfType(typeof(DebugSceneController)));
+		Assert.Empty(EngineHost.Exceptions);
 	}
 }
 

@@ -13,7 +13,7 @@ public class ToolRulesTests : GameTest
 	public void MapButtonsConquerNoneHalfOrAllButOneAndSaveEachTime()
 	{
 		CommonObject common = StartWithNewCat();
-		DebugSceneController scene = ToolTests.BuildDebugScene();
+		DebugSceneController scene = GameScenes.BuildDebugScene();
 		EngineHost.Frame();
 
 		ToolTests.Click(scene.HalfConquer);
@@ -36,7 +36,7 @@ public class ToolRulesTests : GameTest
 		CommonObject common = StartWithNewCat();
 		GameModel.Instance.User.NekoName = "Tama";
 		common.Save();
-		DebugSceneController scene = ToolTests.BuildDebugScene();
+		DebugSceneController scene = GameScenes.BuildDebugScene();
 		EngineHost.Frame();
 
 		ToolTests.Click(scene.ResetData);
@@ -50,7 +50,7 @@ public class ToolRulesTests : GameTest
 	public void TextThatIsNoNumberStopsTheSubmitBeforeSaving()
 	{
 		StartWithNewCat();
-		DebugSceneController scene = ToolTests.BuildDebugScene();
+		DebugSceneController scene = GameScenes.BuildDebugScene();
 		EngineHost.Frame();
 		ToolTests.TypeInto(scene, "oneClickFood", "4");
 		ToolTests.TypeInto(scene, "nowKariKari", "lots");
@@ -65,7 +65,7 @@ public class ToolRulesTests : GameTest
 	public void SceneButtonsLeaveWithoutSavingAndFacilityButtonsBuyAndSellALevel()
 	{
 		StartWithNewCat();
-		DebugSceneController scene = ToolTests.BuildDebugScene();
+		DebugSceneController scene = GameScenes.BuildDebugScene();
 		EngineHost.Frame();
 		var control = Get<DebugFacilityControl[]>(scene, "facilityControls")[2];
 		UILabel level = Get<UILabel>(control, "levelLabel");

@@ -7,22 +7,6 @@ using Xunit;
 
 public class ToolTests : GameTest
 {
-	internal static DebugSceneController BuildDebugScene()
-	{
-		using (EngineHost.Loading())
-		{
-			var scene = SceneBuilder.Make<DebugSceneController>();
-			var controls = new DebugFacilityControl[8];
-			for (int i = 0; i < controls.Length; i++)
-			{
-				controls[i] = SceneBuilder.Make<DebugFacilityControl>("Facility" + (i + 1), scene.transform);
-				EngineHost.Set(controls[i], "facilityId", i + 1);
-			}
-			EngineHost.Set(scene, "facilityControls", controls);
-			return scene;
-		}
-	}
-
 	internal static void TypeInto(object owner, string field, string text)
 	{
 		UIInput box = Get<UIInput>(owner, field);
@@ -47,7 +31,7 @@ public class ToolTests : GameTest
 	public void DebugSceneAppliesTypedValuesShowsThemBackAndSaves()
 	{
 		CommonObject common = StartWithNewCat();
-		DebugSceneController scene = BuildDebugScene();
+		DebugSceneController scene = GameScenes.BuildDebugScene();
 		EngineHost.Frame();
 		Assert.Equal(GameModel.Instance.Food.NekoWeight.ToString("F3"), Get<UIInput>(scene, "nekoWeight").value);
 		int plate = GameModel.Instance.Plate.GetNowLevel();
