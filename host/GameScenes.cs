@@ -27,6 +27,7 @@ public static class GameScenes
 			EngineHost.Set(common, "CommonPanelPrefab", CommonPanelPrefab());
 			EngineHost.Set(common, "CommonDialogPrefab", SceneBuilder.Prefab<CommonDialog>("CommonDialog").gameObject);
 			SceneBuilder.Fill(common);
+			WindowStates(Field<Animator>(Field<TutorialWindow>(common, "TutorialWindowPrefab"), "animator"));
 			foreach (var part in new Component[] { common.gameObject.AddComponent<RequestAppReview>(),
 				common.gameObject.AddComponent<SuggestAppPopup>(), common.gameObject.AddComponent<ShowMobageAdIconList>() })
 				SceneBuilder.Fill(part);
@@ -41,6 +42,7 @@ public static class GameScenes
 		using (EngineHost.Loading())
 		{
 			BuildCommon();
+			new GameObject("GAv4").AddComponent<GoogleAnalytics>();
 			new GameObject("_InitializeScene").AddComponent<_InitializeScene>();
 		}
 	}
@@ -64,19 +66,27 @@ public static class GameScenes
 		return title;
 	}
 
-	/// <summary>The naming scene's controller with its parts; names are up to eight characters.</summary>
+	/// <summary>The naming scene's controller with its parts and story; names are up to eight characters.</summary>
 	public static NameSettingController BuildNameSetting()
 	{
 		var naming = SceneBuilder.Make<NameSettingController>("NameSettingController");
 		EngineHost.Set(naming, "nameCharactorLimit", 8);
 		DressNeko(Field<MyNeko>(naming, "myneko"));
+		// Each story part's fade hands on to the next, the last to the name box; Enter in the box presses start.
 		StoryPlayer story = Field<StoryPlayer>(naming, "Story");
-		for (int part = 1; part <= 3; part++) EngineHost.Set(Field<StoryPt>(story, "StoryPt" + part), "textKey", "story" + part);
+		string[] next = { "PlayPt2", "PlayPt3", "ShowEnterNameArea" };
+		for (int part = 1; part <= 3; part++)
+		{
+			StoryPt storyPart = Field<StoryPt>(story, "StoryPt" + part);
+			EngineHost.Set(storyPart, "textKey", "story" + part);
+			Field<TweenAlpha>(storyPart, "tween").onFinished.Add(new EventDelegate(story, next[part - 1]));
+		}
+		Field<UIInput>(naming, "NameSettingTextBox").onSubmit.Add(new EventDelegate(Field<UIButton>(naming, "StartButton"), "OnClick"));
 		return naming;
 	}
 
 	/// <summary>The cat's art of the three size levels (blank) and its animator's three layers.</summary>
-	public static void DressNeko(MyNeko neko)
+	static void DressNeko(MyNeko neko)
 	{
 		foreach (string part in new[] { "bodySprite", "eyeSprite", "mouthSprite" })
 			EngineHost.Set(neko, part, new[] { Blank(100, 100), Blank(150, 150), Blank(200, 200) });
@@ -86,7 +96,7 @@ public static class GameScenes
 	}
 
 	// What scene and prefab data hold below the builder's depth: every reference filled, a label on each button.
-	public static void Complete(Component part)
+	static void Complete(Component part)
 	{
 		foreach (MonoBehaviour b in part.GetComponentsInChildren<MonoBehaviour>(true)) SceneBuilder.Fill(b);
 		foreach (UIButton b in part.GetComponentsInChildren<UIButton>(true))
@@ -105,7 +115,7 @@ public static class GameScenes
 		EngineHost.MarkAsset(prefab.gameObject);
 	}
 
-	public static GameObject ButtonPrefab()
+	static GameObject ButtonPrefab()
 	{
 		var button = SceneBuilder.Prefab<UIButton>("uiButtonPrefab");
 		button.gameObject.AddComponent<UISprite>();
@@ -133,6 +143,30 @@ public static class GameScenes
 				Field<Animator>(chara, "animator").DefineLayers(7);
 				Field<Animator>(chara, "animator").Play("hide");
 			}
+			WindowStates(Field<Animator>(Field<FortuneWindow>(feeding, "fortuneWindow"), "animator"));
+			Field<UISprite>(Field<TransitionButton>(feeding, "battleTransitionButton"), "blink").gameObject.SetActive(false);
+			// The food pile rises from a tenth to half of the background's height as the stock fills.
+			MountKariKari pile = Field<MountKariKari>(feeding, "mountKariKari");
+			EngineHost.Set(pile, "minHeightRateInBG", 0.1f);
+			EngineHost.Set(pile, "maxHeightRateInBG", 0.5f);
+			Field<UIWidget>(pile, "background").width = 640;
+			Field<UIWidget>(pile, "background").height = 1136;
+			// The counters and labels that drive themselves from the model.
+			Transform panel = Field<UIPanel>(feeding, "KariKariPanel").transform;
+			SceneBuilder.Make<NowFood>("NowFood", panel);
+			SceneBuilder.Make<FoodFrame>("FoodFrame", panel);
+			SceneBuilder.Make<NekoWeight>("NekoWeight", panel);
+			BrimmedFont full = Field<BrimmedFont>(SceneBuilder.Make<TimeRemaining>("TimeRemaining", panel), "fullLabel");
+			SpriteTweener fullTween = Field<SpriteTweener>(SceneBuilder.Make<FullLabel>("FullLabel", full.transform), "tweener");
+			EngineHost.Set(fullTween, "tweeners", new UITweener[] { Tween<TweenScale>(full.transform, "pop") });
+			// Login: the button launches it, the terms links open their documents, a listener hears the SDK.
+			UIButton loginButton = Field<UIButton>(feeding, "loginButton");
+			LoginButton login = loginButton.gameObject.AddComponent<LoginButton>();
+			Agreement agreement = Field<Agreement>(feeding, "agreement");
+			EngineHost.Set(login, "agreement", agreement);
+			loginButton.onClick.Add(new EventDelegate(login, "LaunchLogin"));
+			foreach (string link in new[] { "OpenAgreementLite", "OpenTOS" }) Button(agreement, link);
+			new GameObject("OnMobageLogin").AddComponent<OnMobageLogin>();
 			Complete(feeding);
 			PlateImage plate = Field<PlateImage>(Field<PlateSrc>(Field<Plate>(feeding, "plate"), "plateSrc"), "PlateImage_Prefab");
 			EngineHost.Set(plate.gameObject.AddComponent<EatCollision>(), "plateImage", plate);
@@ -145,6 +179,19 @@ public static class GameScenes
 			CompletePrefab(Field<FortuneKariKari>(feeding, "fortuneKariKariPrefab"));
 			return feeding;
 		}
+	}
+
+	// A button named for the method its click calls.
+	static void Button(MonoBehaviour target, string method)
+	{
+		SceneBuilder.Child(method, target.transform).AddComponent<UIButton>().onClick.Add(new EventDelegate(target, method));
+	}
+
+	// A window's animator: opening settles in idle, closing in hide.
+	static void WindowStates(Animator animator)
+	{
+		animator.DefineState("open", 0.5f, "idle");
+		animator.DefineState("close", 0.5f, "hide");
 	}
 
 	public static readonly Color AreaNormal = new Color(0.5f, 0.5f, 0.5f), AreaSelectable = Color.white, AreaSelected = new Color(1f, 1f, 0f), AreaOccupied = new Color(1f, 0f, 0f);
@@ -188,6 +235,7 @@ public static class GameScenes
 		EngineHost.Set(areaMap, "areaPrefab", AreaPrefab());
 		DressNeko(Field<MyNeko>(map, "myneko"));
 		SceneBuilder.Child("Label", Field<GameObject>(map, "NekoComment").transform).AddComponent<UILabel>();
+		SceneBuilder.Make<MapNekoWeight>("MapNekoWeight", map.transform).gameObject.AddComponent<UILabel>();
 		CameraManager cameras = Field<CameraManager>(map, "cameraManager");
 		cameras.transform.localScale = Vector3.one * 0.005f;
 		EngineHost.Set(cameras, "availableMoveRect", new Rect(-480, -320, 960, 640));
@@ -196,15 +244,18 @@ public static class GameScenes
 		DressBattleNeko(Field<BattleNeko>(battle, "enemyNeko"));
 		ResultWindow result = Field<ResultWindow>(battle, "m_ReultWindow_PreFab");
 		EngineHost.Set(result, "openAnim", Tween<TweenScale>(result.transform, "openAnim"));
+		Field<UITweener>(result, "openAnim").onFinished.Add(new EventDelegate(result, "EndOpenAnim"));
 		EngineHost.MarkAsset(result.gameObject);
 		TotalResult total = Field<TotalResult>(Field<TotalResultWindow>(map, "totalResult"), "totalResultPrefab");
 		EngineHost.Set(total, "openAnim", Tween<TweenScale>(total.transform, "openAnim"));
+		Field<UITweener>(total, "openAnim").onFinished.Add(new EventDelegate(total, "PlayConfetti"));
+		Field<UIButton>(total, "button").onClick.Add(new EventDelegate(total, "PressNextButton"));
 		EngineHost.Set(total, "ribonAnim", Tween<TweenScale>(total.transform, "ribonAnim"));
 		EngineHost.MarkAsset(total.gameObject);
 		return map;
 	}
 
-	/// <summary>The debug scene's controller with a control for each of the eight facilities.</summary>
+	/// <summary>The debug scene's controller and its buttons, with a control and level buttons for each of the eight facilities.</summary>
 	public static DebugSceneController BuildDebugScene()
 	{
 		using (EngineHost.Loading())
@@ -215,13 +266,18 @@ public static class GameScenes
 			{
 				controls[i] = SceneBuilder.Make<DebugFacilityControl>("Facility" + (i + 1), scene.transform);
 				EngineHost.Set(controls[i], "facilityId", i + 1);
+				Button(controls[i], "LevelUp");
+				Button(controls[i], "LevelDown");
 			}
 			EngineHost.Set(scene, "facilityControls", controls);
+			foreach (string action in new[] { "SubmitForm", "ResetConquer", "HalfConquer", "AlmostClear", "Help", "ToNameSettingScene",
+				"ToKariKariScene", "ToMapScene", "ResetData" })
+				Button(scene, action);
 			return scene;
 		}
 	}
 
-	public static Sprite Blank(int width, int height)
+	static Sprite Blank(int width, int height)
 	{
 		return Sprite.Create(new Texture2D(width, height), new Rect(0, 0, width, height), new Vector2(0.5f, 0.5f));
 	}

@@ -32,12 +32,7 @@ public class FeedingTests : GameTest
 		GameModel.Instance.Food.AddFoods(5);
 		NameSettingController naming = GameScenes.BuildNameSetting();
 		StoryPlayer story = Get<StoryPlayer>(naming, "Story");
-		Get<TweenAlpha>(Get<StoryPt>(story, "StoryPt1"), "tween").onFinished.Add(new EventDelegate(story.PlayPt2));
-		Get<TweenAlpha>(Get<StoryPt>(story, "StoryPt2"), "tween").onFinished.Add(new EventDelegate(story.PlayPt3));
-		Get<TweenAlpha>(Get<StoryPt>(story, "StoryPt3"), "tween").onFinished.Add(new EventDelegate(story.ShowEnterNameArea));
 		UIInput box = Get<UIInput>(naming, "NameSettingTextBox");
-		UIButton start = Get<UIButton>(naming, "StartButton");
-		box.onSubmit.Add(new EventDelegate(() => start.SendMessage("OnClick")));
 		EngineHost.Frame();
 
 		GameScenes.EnterName(naming, "   ");
@@ -116,32 +111,25 @@ public class FeedingTests : GameTest
 		GameModel.Instance.Facility.PurchaseFacility(1);
 		GameModel.Instance.Facility.PurchaseFacility(2);
 		Data.lastFoodProduceTime = System.DateTime.Now.AddSeconds(-10).ToString("yyyy/MM/dd HH:mm:ss.ffff");
-		NowFood now; TimeRemaining remaining; FoodFrame frame; KariKariController feeding;
-		using (EngineHost.Loading())
-		{
-			feeding = GameScenes.BuildFeeding();
-			EngineHost.Set(Get<MountKariKari>(feeding, "mountKariKari"), "maxHeightRateInBG", 1f);
-			Get<UIWidget>(Get<MountKariKari>(feeding, "mountKariKari"), "background").height = 400;
-			now = SceneBuilder.Make<NowFood>();
-			remaining = SceneBuilder.Make<TimeRemaining>();
-			frame = SceneBuilder.Make<FoodFrame>();
-			GameScenes.Complete(remaining);
-		}
+		KariKariController feeding = GameScenes.BuildFeeding();
 		EngineHost.Frames(2);
+		TimeRemaining remaining = Find<TimeRemaining>();
+		UISprite pile = Get<UISprite>(Get<MountKariKari>(feeding, "mountKariKari"), "bottom");
 
 		Assert.Equal(30UL, GameModel.Instance.Food.NowFood);
 		Assert.Equal(30UL, GameModel.Instance.Food.TotalFood);
 		Assert.Equal(10UL, GameModel.Instance.Facility.GetTotalProducedFood(1));
-		Assert.Equal(30UL, Get<ulong>(Get<Numbers>(now, "numbers"), "nowNumber"));
+		Assert.Equal(30UL, Get<ulong>(Get<Numbers>(Find<NowFood>(), "numbers"), "nowNumber"));
 		Assert.Equal(3UL, Get<ulong>(Get<Numbers>(Get<FoodSpeed>(Get<FoodFactory>(feeding, "foodFactory"), "foodSpeed"), "numbersLeft"), "nowNumber"));
 		Assert.Equal(24UL, Get<ulong>(Get<Numbers>(remaining, "secNumbers"), "nowNumber"));
-		Assert.Equal((int)(400 * Mathf.Sqrt(0.3f)), Get<UISprite>(Get<MountKariKari>(feeding, "mountKariKari"), "bottom").height);
-		Assert.Equal(UITweener.Style.Once, Get<TweenColor>(frame, "tweenColor").style);
+		Assert.Equal((int)((568 - 113) * Mathf.Sqrt(0.3f)) + 113, pile.height);
+		Assert.Equal(UITweener.Style.Once, Get<TweenColor>(Find<FoodFrame>(), "tweenColor").style);
 
 		GameModel.Instance.Food.AddFoods(1000);
 		EngineHost.Frame();
-		Assert.Equal(UITweener.Style.Loop, Get<TweenColor>(frame, "tweenColor").style);
+		Assert.Equal(UITweener.Style.Loop, Get<TweenColor>(Find<FoodFrame>(), "tweenColor").style);
 		Assert.True(Get<BrimmedFont>(remaining, "fullLabel").gameObject.activeSelf);
+		Assert.Equal(568, pile.height);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -179,14 +167,7 @@ public class FeedingTests : GameTest
 	{
 		StartWithNewCat();
 		Data.nekoWeight = 100f;
-		NekoWeight weight; MapNekoWeight mapWeight; KariKariController feeding;
-		using (EngineHost.Loading())
-		{
-			feeding = GameScenes.BuildFeeding();
-			weight = SceneBuilder.Make<NekoWeight>();
-			mapWeight = SceneBuilder.Make<MapNekoWeight>();
-			mapWeight.gameObject.AddComponent<UILabel>();
-		}
+		KariKariController feeding = GameScenes.BuildFeeding();
 		EngineHost.Frame();
 		MyNeko neko = Get<MyNeko>(feeding, "myneko");
 		UICamera.Press(Get<MyNekoTapTrigger>(neko, "tapTrigger").gameObject);
@@ -197,8 +178,7 @@ public class FeedingTests : GameTest
 		MyNekoThoughtBalloon balloon = Get<MyNekoThoughtBalloon>(neko, "thoughtBalloon");
 		Assert.Equal(GameModel.Instance.GetText("nekoCommentAlwaysWin"), Get<UILabel>(balloon, "commentText").text);
 		Assert.True(Get<Animator>(balloon, "animator").GetCurrentAnimatorStateInfo(0).IsName("open"));
-		Assert.Equal("100.0 kg", Get<UILabel>(weight, "uiLabel").text);
-		Assert.Equal("100.000Kg", mapWeight.GetComponent<UILabel>().text);
+		Assert.Equal("100.0 kg", Get<UILabel>(Find<NekoWeight>(), "uiLabel").text);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -268,6 +248,10 @@ public class FeedingTests : GameTest
 		Assert.NotEqual(Get<UILabel>(window, "fromNum").text, Get<UILabel>(window, "toNum").text);
 		Assert.Equal(1, Data.fortuneItems.Find(x => x.id == reward.Id).num);
 		Assert.NotNull(Data.lastFortuneWinTime);
+		EngineHost.RunFor(0.5f);
+		UICamera.Press(Get<UIButton>(window, "okButton").gameObject);
+		EngineHost.RunFor(0.6f);
+		Assert.False(window.gameObject.activeSelf);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -279,7 +263,9 @@ public class FeedingTests : GameTest
 		EngineHost.LevelName = "KariKariScene";
 		KariKariController feeding = GameScenes.BuildFeeding();
 		TransitionButton button = Get<TransitionButton>(feeding, "battleTransitionButton");
-		EngineHost.RunFor(12.2f, 0.1f);
+		EngineHost.RunFor(11.9f, 0.1f);
+		Assert.False(Get<UISprite>(button, "blink").gameObject.activeSelf);
+		EngineHost.RunFor(0.3f, 0.1f);
 		Assert.True(Get<Animator>(Get<TutorialBalloon>(button, "tutorialBalloon"), "animator").GetCurrentAnimatorStateInfo(0).IsName("open"));
 		UISprite blink = Get<UISprite>(button, "blink");
 		Assert.True(blink.gameObject.activeSelf);

@@ -47,6 +47,7 @@ public abstract class GameTest : IDisposable
 		type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
 	}
 	protected static T Get<T>(object target, string name) { return GameScenes.Field<T>(target, name); }
+	protected static T Find<T>() where T : UnityEngine.Object { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
 
 	/// <summary>The game set up as _InitializeScene does, over the shared scene parts, with a new cat.</summary>
 	protected static CommonObject StartWithNewCat()

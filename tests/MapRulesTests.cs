@@ -144,6 +144,23 @@ public class MapRulesTests : GameTest
 	}
 
 	[Fact]
+	public void TheFirstVisitLocksTheMapUntilItsTutorialIsClosed()
+	{
+		CommonObject common = StartWithNewCat();
+		MapController map = GameScenes.BuildMap();
+		EngineHost.RunFor(1.5f);
+		Transform camera = Get<Camera>(Get<CameraManager>(map, "cameraManager"), "targetCamera").transform;
+		Vector3 start = camera.localPosition;
+		MapTests.Drag();
+		Assert.Equal(start, camera.localPosition);
+
+		UICamera.Press(Get<UIButton>(Get<TutorialWindow>(common, "tutorialWindow"), "button").gameObject);
+		MapTests.Drag();
+		Assert.NotEqual(start, camera.localPosition);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	[Fact]
 	public void AreaMapSelectsForwardAndBackwardInListOrderAndIgnoresTapsWhileLocked()
 	{
 		MapController map = MapTests.StartMap(3f);
@@ -161,6 +178,22 @@ public class MapRulesTests : GameTest
 		areas.OnSelectByAreaID(MapTests.AreaOf(map, 4));
 		Assert.Equal(3, areas.GetNowSelectedArea().areaID);
 		Assert.False(Get<AreaInfoWindow>(map, "areaInfoWIndow").IsOpen);
+	}
+
+	[Fact]
+	public void TheFirstLostBattleShowsTheLossDialogOnceTheResultHasOpened()
+	{
+		MapController map = MapTests.StartMap(1f);
+		UICamera.Press(Get<UIButton>(MapTests.AreaOf(map, 1), "button").gameObject);
+		EngineHost.Frame();
+		UICamera.Press(Get<UIButton>(Get<AreaInfoWindow>(map, "areaInfoWIndow"), "areaActionButton").gameObject);
+		ResultWindow result = MapTests.Fight(map);
+		Assert.Equal("battle_tx_lose", Get<UISprite>(result, "resultSprite").spriteName);
+		Assert.Null(Find<CommonDialog>());
+
+		EngineHost.RunFor(1.1f);
+		Assert.Equal(Game.GetText("loseDialogTitle"), Get<UILabel>(Find<CommonDialog>(), "titleLabel").text);
+		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	[Fact]

@@ -29,6 +29,7 @@ public class MapTests : GameTest
 		Assert.Equal(GameScenes.AreaNormal, ColorOf(AreaOf(map, 1)));
 		Assert.Equal(GameModel.Instance.GetText("round", 2), Get<UILabel>(map, "roundLabel").text);
 		Assert.True(Get<UILabel>(map, "roundLabel").gameObject.activeSelf);
+		Assert.Equal("3.000Kg", Find<MapNekoWeight>().GetComponent<UILabel>().text);
 		Assert.Equal(1f / 23f, Get<UIProgressBar>(Get<MapProgressBar>(map, "progressBar"), "progressBar").value, 4);
 		Assert.Equal("bg_area_00", Get<UI2DSprite>(Get<BackgroundImage>(map, "backGround"), "sprite").sprite2D.name);
 		var bar = Get<InformationBar>(common, "informationBar");
@@ -52,6 +53,14 @@ public class MapTests : GameTest
 		Assert.Equal(1.5f, Get<AreaMap>(map, "areaMap").transform.localScale.y, 3);
 
 		Transform camera = Get<Camera>(Get<CameraManager>(map, "cameraManager"), "targetCamera").transform;
+		Drag();
+		Assert.Equal(480f, camera.localPosition.x, 3);
+		Assert.Empty(EngineHost.Exceptions);
+	}
+
+	// A finger dragged 1770 pixels to the left, then a second to settle.
+	internal static void Drag()
+	{
 		for (int i = 0; i < 60; i++)
 		{
 			EngineHost.SetTouches(new Touch { fingerId = 1, position = new Vector2(2000 - i * 30, 500), phase = i == 0 ? TouchPhase.Began : TouchPhase.Moved });
@@ -59,8 +68,6 @@ public class MapTests : GameTest
 		}
 		EngineHost.SetTouches();
 		EngineHost.RunFor(1f);
-		Assert.Equal(480f, camera.localPosition.x, 3);
-		Assert.Empty(EngineHost.Exceptions);
 	}
 
 	static void Click(Component c) { UICamera.Press(c.gameObject); EngineHost.Frame(); }
@@ -204,7 +211,8 @@ public class MapTests : GameTest
 		Assert.Equal("0勝0敗", Get<UILabel>(total, "battleText").text);
 		Assert.Equal(GameModel.Instance.GetText("completeWeight", 10f), Get<UILabel>(total, "weightText").text);
 		UIButton next = Get<UIButton>(total, "button");
-		next.onClick.Add(new EventDelegate(total.PressNextButton));
+		EngineHost.RunFor(1f);
+		Assert.True(Get<ParticleSystem>(Get<EffectSpawner>(total, "effect"), "confetti").isPlaying);
 
 		Click(next);
 		EngineHost.RunFor(5.2f);

@@ -47,6 +47,7 @@ public class StartTests : GameTest
 		RunUntilLoaded("MapScene");
 		var areas = (AreaMap)Object.FindObjectOfType(typeof(AreaMap));
 		Assert.Equal(24, areas.GetComponentsInChildren<Area>().Length);
+		Assert.Equal(new[] { "t=screenview&cd=KariKariScene", "t=screenview&cd=MapScene" }, GoogleAnalytics.instance.Hits);
 		Assert.Empty(EngineHost.Exceptions);
 	}
 

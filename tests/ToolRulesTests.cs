@@ -16,16 +16,16 @@ public class ToolRulesTests : GameTest
 		DebugSceneController scene = GameScenes.BuildDebugScene();
 		EngineHost.Frame();
 
-		ToolTests.Click(scene.HalfConquer);
+		ToolTests.Click(scene, "HalfConquer");
 		Assert.Equal(Enumerable.Range(0, 24).Select(i => i < 12).ToArray(), Occupied());
 		Assert.Equal(GameModel.Instance.GetText("debug_mapprogress"), ToolTests.DialogTitle(common));
-		ToolTests.Click(scene.AlmostClear);
+		ToolTests.Click(scene, "AlmostClear");
 		Assert.Equal(Enumerable.Range(0, 24).Select(i => i < 23).ToArray(), Occupied());
-		ToolTests.Click(scene.ResetConquer);
+		ToolTests.Click(scene, "ResetConquer");
 		Assert.Equal(Enumerable.Range(0, 24).Select(i => i == 0).ToArray(), Occupied());
 
 		EngineHost.IsDebugBuild = false;
-		ToolTests.Click(scene.HalfConquer);
+		ToolTests.Click(scene, "HalfConquer");
 		Assert.Equal(1, GameModel.Instance.Map.GetOccupyAreaCount());
 		Assert.Empty(EngineHost.Exceptions);
 	}
@@ -39,7 +39,7 @@ public class ToolRulesTests : GameTest
 		DebugSceneController scene = GameScenes.BuildDebugScene();
 		EngineHost.Frame();
 
-		ToolTests.Click(scene.ResetData);
+		ToolTests.Click(scene, "ResetData");
 		Assert.Null(GameModel.Instance.User.NekoName);
 		Assert.Null(CustomJsonMapper.ToObject<UserData>(PlayerPrefs.GetString("SaveData")).nekoName);
 		Assert.Equal(PlayerPrefs.GetString("SaveData"), File.ReadAllText(Path.Combine(Application.temporaryCachePath, "save.dat")));
@@ -55,7 +55,7 @@ public class ToolRulesTests : GameTest
 		ToolTests.TypeInto(scene, "oneClickFood", "4");
 		ToolTests.TypeInto(scene, "nowKariKari", "lots");
 
-		ToolTests.Click(scene.SubmitForm);
+		ToolTests.Click(scene, "SubmitForm");
 		Assert.IsType<FormatException>(Assert.Single(EngineHost.Exceptions));
 		Assert.Equal(4, GameModel.Instance.Food.OneClickFood);
 		Assert.False(PlayerPrefs.HasKey("SaveData"));
@@ -70,17 +70,17 @@ public class ToolRulesTests : GameTest
 		var control = Get<DebugFacilityControl[]>(scene, "facilityControls")[2];
 		UILabel level = Get<UILabel>(control, "levelLabel");
 
-		ToolTests.Click(control.LevelUp);
-		ToolTests.Click(control.LevelUp);
+		ToolTests.Click(control, "LevelUp");
+		ToolTests.Click(control, "LevelUp");
 		Assert.Equal("2", level.text);
 		Assert.Equal(2, GameModel.Instance.Facility.GetFacilityData(3).level);
-		ToolTests.Click(control.LevelDown);
-		ToolTests.Click(control.LevelDown);
+		ToolTests.Click(control, "LevelDown");
+		ToolTests.Click(control, "LevelDown");
 		Assert.Equal("0", level.text);
 		Assert.Null(GameModel.Instance.Facility.GetFacilityData(3));
 
 		ToolTests.TypeInto(scene, "oneClickFood", "9");
-		ToolTests.Click(scene.ToMapScene);
+		ToolTests.Click(scene, "ToMapScene");
 		RunUntilLoaded(Constants.Map);
 		Assert.Equal(Constants.Map, Application.loadedLevelName);
 		Assert.False(PlayerPrefs.HasKey("SaveData"));

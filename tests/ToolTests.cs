@@ -14,12 +14,10 @@ public class ToolTests : GameTest
 		box.Type(text);
 	}
 
-	// A button of the scene whose onClick runs the action, pressed by the player.
-	internal static void Click(EventDelegate.Callback action)
+	// The player presses the button of the scene named for the method it calls.
+	internal static void Click(Component owner, string method)
 	{
-		var button = new GameObject("Button").AddComponent<UIButton>();
-		button.onClick.Add(new EventDelegate(action));
-		UICamera.Press(button.gameObject);
+		UICamera.Press(owner.GetComponentsInChildren<UIButton>().First(b => b.name == method).gameObject);
 	}
 
 	internal static string DialogTitle(CommonObject common)
@@ -43,7 +41,7 @@ public class ToolTests : GameTest
 		TypeInto(scene, "maxKariKari", "500");
 		TypeInto(scene, "roundSet", "3");
 		TypeInto(scene, "fortuneSpan", "1.5");
-		Click(scene.SubmitForm);
+		Click(scene, "SubmitForm");
 
 		Assert.Equal(5, GameModel.Instance.Food.OneClickFood);
 		Assert.Equal(30UL, GameModel.Instance.Food.NowFood);

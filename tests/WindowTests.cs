@@ -87,16 +87,14 @@ public class WindowTests : GameTest
 		CommonObject common = StartWithNewCat();
 		TutorialWindow window = Get<TutorialWindow>(common, "tutorialWindow");
 		Animator animator = Get<Animator>(window, "animator");
-		animator.DefineState("open", 0.5f, "idle");
-		animator.DefineState("close", 0.5f, "hide");
 		int closed = 0;
 		GameModel.Instance.TutorialClosed += () => closed++;
 
-		Assert.True(GameModel.Instance.ShowTutorial(4));
-		Assert.False(GameModel.Instance.ShowTutorial(4));
-		Assert.Equal(GameModel.Instance.GetText("tutorial4"), Get<UILabel>(window, "text").text);
-		Assert.Equal("tutorial_4", Get<UI2DSprite>(window, "image").sprite2D.name);
-		Assert.True(GameModel.Instance.User.IsTutorialEnded(4));
+		Assert.True(GameModel.Instance.ShowTutorial(0));
+		Assert.False(GameModel.Instance.ShowTutorial(0));
+		Assert.Equal(GameModel.Instance.GetText("tutorial0"), Get<UILabel>(window, "text").text);
+		Assert.Equal("tutorial_0", Get<UI2DSprite>(window, "image").sprite2D.name);
+		Assert.True(GameModel.Instance.User.IsTutorialEnded(0));
 
 		Click(window, "button");
 		Assert.Equal(0, closed);
@@ -192,20 +190,20 @@ public class WindowTests : GameTest
 	public void LoginShowsSuccessHidesButtonAndTermsAndTermsDocumentsOpen()
 	{
 		CommonObject common = StartWithNewCat();
-		LoginButton login = SceneBuilder.Make<LoginButton>();
-		Agreement agreement = Get<Agreement>(login, "agreement");
-		agreement.OpenAgreementLite();
-		agreement.OpenTOS();
+		GameModel.Instance.ShowTitleScreen = true;
+		KariKariController feeding = GameScenes.BuildFeeding();
+		EngineHost.Frame();
+		Agreement agreement = Get<Agreement>(feeding, "agreement");
+		UIButton login = Get<UIButton>(feeding, "loginButton");
+		foreach (UIButton link in agreement.GetComponentsInChildren<UIButton>()) UICamera.Press(link.gameObject);
+		Assert.Equal(new[] { MobageSDKFacade.MBG_DOCUMENT_TYPE.MBG_AGREEMENT_LITE, MobageSDKFacade.MBG_DOCUMENT_TYPE.MBG_TOS }, MobageSDKFacade.OpenedDocuments);
 
-		login.LaunchLogin();
+		UICamera.Press(login.gameObject);
 		CommonDialog dialog = Get<CommonDialog>(common, "commonDialog");
 		Assert.True(MobageSDKFacade.HasLoginSession);
 		Assert.Equal(GameModel.Instance.GetText("LoginMessage"), Get<UILabel>(dialog, "textLabel").text);
 		Assert.False(login.gameObject.activeSelf);
 		Assert.False(agreement.gameObject.activeSelf);
-		Assert.Equal(new[] { MobageSDKFacade.MBG_DOCUMENT_TYPE.MBG_AGREEMENT_LITE, MobageSDKFacade.MBG_DOCUMENT_TYPE.MBG_TOS }, MobageSDKFacade.OpenedDocuments);
-
-		new GameObject("OnMobageLogin").AddComponent<OnMobageLogin>().SendMessage("OnMobageLoginComplete");
 		Assert.Contains(EngineHost.Logs, l => l.Contains("KariKari:OnMobageLoginComplete"));
 		Assert.Empty(EngineHost.Exceptions);
 	}

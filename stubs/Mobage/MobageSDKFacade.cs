@@ -27,9 +27,12 @@ public static class MobageSDKFacade
 	static EventHandler popupDismiss;
 	static EventHandler iconTap;
 
+	// A completed login is also sent to the scene's listener object, as the SDK's native side does.
 	public static void CheckLoginStatus(Action onComplete)
 	{
 		HasLoginSession = true;
+		UnityEngine.GameObject listener = UnityEngine.GameObject.Find("OnMobageLogin");
+		if (listener != null) listener.SendMessage("OnMobageLoginComplete");
 		onComplete();
 	}
 

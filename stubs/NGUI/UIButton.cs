@@ -1,18 +1,39 @@
-// Stand-in for NGUI's EventDelegate (a callback and the running of a list of them), UIButton (OnClick runs onClick
-// while enabled), UIButtonScale (scales the button while pressed) and UIPlayAnimation (plays a clip on click).
+// Stand-in for NGUI's EventDelegate (a callback, or a target component and its method's name, and the running of a
+// list of them), UIButton (OnClick runs onClick while enabled), UIButtonScale (scales the button while pressed) and
+// UIPlayAnimation (plays a clip on click). A delegate is serialized with its target and method, so Instantiate points
+// a copied prefab's delegate at the copy's component.
+using System;
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
+[Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
+	MonoBehaviour mTarget;
+	string mMethodName;
 	Callback mCallback;
 
-	public EventDelegate(Callback call) { mCallback = call; }
+	public EventDelegate(Callback call)
+	{
+		mCallback = call;
+		mTarget = call.Target as MonoBehaviour;
+		mMethodName = call.Method.Name;
+	}
+
+	public EventDelegate(MonoBehaviour target, string methodName)
+	{
+		mTarget = target;
+		mMethodName = methodName;
+	}
 
 	public void Execute()
 	{
+		if (mCallback == null && mTarget != null)
+			mCallback = (Callback)Delegate.CreateDelegate(typeof(Callback), mTarget,
+				mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic));
 		if (mCallback != null) mCallback();
 	}
 

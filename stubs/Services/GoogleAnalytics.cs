@@ -1,5 +1,5 @@
 // Stand-in for the Google Analytics component: it keeps each event and screen hit, built as query
-// text with GoogleAnalyticsEvent.ToWWW(), in Hits instead of sending it.
+// text with GoogleAnalyticsEvent.ToWWW(), in Hits instead of sending it; its object outlives scene loads.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,9 +9,11 @@ public class GoogleAnalytics : MonoBehaviour
 
 	public readonly List<string> Hits = new List<string>();
 
+	// Its object is kept across scene loads, as the plugin keeps it.
 	void Awake()
 	{
 		instance = this;
+		DontDestroyOnLoad(gameObject);
 	}
 
 	public GoogleAnalyticsEvent MakeNewEvent()
