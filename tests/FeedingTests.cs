@@ -36,7 +36,7 @@ public class FeedingTests : GameTest
 		EngineHost.Frame();
 
 		GameScenes.EnterName(naming, "   ");
-		CommonDialog dialog = (CommonDialog)Object.FindObjectOfType(typeof(CommonDialog));
+		CommonDialog dialog = Find<CommonDialog>();
 		Assert.True(dialog.gameObject.activeSelf);
 		Assert.Equal(GameModel.Instance.GetText("nameSettingWarning"), Get<UILabel>(dialog, "textLabel").text);
 
@@ -72,7 +72,7 @@ public class FeedingTests : GameTest
 		Assert.False(title.gameObject.activeSelf);
 		Assert.Equal(1f, Get<UIPanel>(feeding, "KariKariPanel").alpha);
 		Assert.False(Get<UIButton>(feeding, "loginButton").gameObject.activeSelf);
-		var bar = (InformationBar)Object.FindObjectOfType(typeof(InformationBar));
+		var bar = Find<InformationBar>();
 		Assert.Equal(GameModel.Instance.InformationMaster.Data.Find(x => x.Type == "karikari").Text, Get<BrimmedFont>(bar, "informationText").text);
 		Assert.True(GameModel.Instance.User.IsTutorialEnded(TutorialScreen.TUTORIAL_KARIKARI_01));
 		Assert.Empty(EngineHost.Exceptions);

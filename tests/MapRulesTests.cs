@@ -206,7 +206,7 @@ public class MapRulesTests : GameTest
 		UIButton attack = Get<UIButton>(Get<AreaInfoWindow>(map, "areaInfoWIndow"), "areaActionButton");
 
 		UICamera.Press(attack.gameObject);
-		var dialog = (CommonDialog)UnityEngine.Object.FindObjectOfType(typeof(CommonDialog));
+		var dialog = Find<CommonDialog>();
 		Assert.Equal(Game.GetText("confirmBattleMessage"), Get<UILabel>(dialog, "textLabel").text);
 		UICamera.Press(Get<UIButton>(dialog, "leftButton").gameObject);
 		Assert.False(dialog.gameObject.activeSelf);

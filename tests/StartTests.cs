@@ -33,7 +33,7 @@ public class StartTests : GameTest
 		GameScenes.BuildFirst();
 		RunUntilLoaded("KariKariScene");
 		Assert.Equal("Tama", GameModel.Instance.User.NekoName);
-		return (KariKariController)Object.FindObjectOfType(typeof(KariKariController));
+		return Find<KariKariController>();
 	}
 
 	[Fact]
@@ -45,7 +45,7 @@ public class StartTests : GameTest
 
 		UICamera.Press(Get<TransitionButton>(feeding, "battleTransitionButton").gameObject);
 		RunUntilLoaded("MapScene");
-		var areas = (AreaMap)Object.FindObjectOfType(typeof(AreaMap));
+		var areas = Find<AreaMap>();
 		Assert.Equal(24, areas.GetComponentsInChildren<Area>().Length);
 		Assert.Equal(new[] { "t=screenview&cd=KariKariScene", "t=screenview&cd=MapScene" }, GoogleAnalytics.instance.Hits);
 		Assert.Empty(EngineHost.Exceptions);
@@ -56,11 +56,11 @@ public class StartTests : GameTest
 	{
 		UICamera.Press(Get<TitleScreen>(StartFromSave(), "titleScreen").gameObject);
 		EngineHost.RunFor(2.5f);
-		var open = (SettingOpenButton)Object.FindObjectOfType(typeof(SettingOpenButton));
+		var open = Find<SettingOpenButton>();
 		UICamera.Press(Get<UIButton>(open, "uiButton").gameObject);
 		UICamera.Press(Get<UIButton>(Get<SettingWindow>(open, "settingWindowInst"), "closeButton").transform.GetChild(1).gameObject);
 		RunUntilLoaded("DebugScene");
-		Assert.NotNull(Object.FindObjectOfType(typeof(DebugSceneController)));
+		Assert.NotNull(Find<DebugSceneController>());
 		Assert.Empty(EngineHost.Exceptions);
 	}
 }
