@@ -219,10 +219,38 @@ public static class GameScenes
 		return area.gameObject;
 	}
 
+	// A battle cat's entrance and two attacks; each tween's end tells the cat.
 	static void DressBattleNeko(BattleNeko neko)
 	{
-		EngineHost.Set(neko, "startAnim", Tween<TweenScale>(neko.transform, "startAnim"));
-		EngineHost.Set(neko, "battleAnim", new UITweener[] { Tween<TweenScale>(neko.transform, "attack1"), Tween<TweenScale>(neko.transform, "attack2") });
+		UITweener start = Tween<TweenScale>(neko.transform, "startAnim");
+		start.onFinished.Add(new EventDelegate(neko, "EndStartAnim"));
+		EngineHost.Set(neko, "startAnim", start);
+		var attacks = new UITweener[] { Tween<TweenScale>(neko.transform, "attack1"), Tween<TweenScale>(neko.transform, "attack2") };
+		foreach (UITweener attack in attacks) attack.onFinished.Add(new EventDelegate(neko, "EndBattleAnim"));
+		EngineHost.Set(neko, "battleAnim", attacks);
+	}
+
+	// The cutin's animator sits on the cutin's own object, so its clips' events reach it. Every clip ends with End;
+	// the fight opens with the gong, and each win and lose clip brings in the cats, then their struggle.
+	static void DressCutin(BattleCutin cutin)
+	{
+		Object.Destroy(Field<Animator>(cutin, "cutinAnim").gameObject);
+		Animator clips = cutin.gameObject.AddComponent<Animator>();
+		EngineHost.Set(cutin, "cutinAnim", clips);
+		foreach (string state in new[] { "Fight", "WinResult", "LoseResult" })
+		{
+			clips.DefineState(state, 1.5f);
+			clips.DefineEvent(state, 1f, "End");
+		}
+		clips.DefineEvent("Fight", 0f, "GongStart");
+		for (int n = 1; n <= 5; n++)
+			foreach (string state in new[] { "Win" + n, "Lose" + n })
+			{
+				clips.DefineState(state, 2f);
+				clips.DefineEvent(state, 0.25f, "CutinCat");
+				clips.DefineEvent(state, 0.5f, "CutinStrunggle");
+				clips.DefineEvent(state, 1f, "End");
+			}
 	}
 
 	/// <summary>The map scene's controller with its parts, the map layout, the cat and the windows' tweens.</summary>
@@ -242,6 +270,7 @@ public static class GameScenes
 		BattleWindow battle = Field<BattleWindow>(map, "battleWindow");
 		DressBattleNeko(Field<BattleNeko>(battle, "myNeko"));
 		DressBattleNeko(Field<BattleNeko>(battle, "enemyNeko"));
+		DressCutin(Field<BattleCutin>(battle, "battleCutin"));
 		ResultWindow result = Field<ResultWindow>(battle, "m_ReultWindow_PreFab");
 		EngineHost.Set(result, "openAnim", Tween<TweenScale>(result.transform, "openAnim"));
 		Field<UITweener>(result, "openAnim").onFinished.Add(new EventDelegate(result, "EndOpenAnim"));

@@ -122,16 +122,13 @@ public class MapTests : GameTest
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
-	// Runs the battle as the engine plays it: each cut-in clip sends End when it has played, a tap ends the wait.
+	// Runs the battle as the engine plays it; the player taps once the tap text shows.
 	internal static ResultWindow Fight(MapController map)
 	{
 		BattleWindow battle = Get<BattleWindow>(map, "battleWindow");
-		BattleCutin cutin = Get<BattleCutin>(battle, "battleCutin");
-		Animator clip = Get<Animator>(cutin, "cutinAnim");
 		for (int i = 0; i < 60 * 30 && Get<ResultWindow>(battle, "m_resultWindow") == null; i++)
 		{
 			EngineHost.Frame();
-			if (cutin.gameObject.activeSelf && !cutin.isEnd() && clip.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1f) cutin.SendMessage("End");
 			EngineHost.SetTouches(Get<UISprite>(battle, "tapTextSprite").gameObject.activeSelf ? new[] { new Touch() } : new Touch[0]);
 		}
 		EngineHost.SetTouches();
@@ -148,6 +145,10 @@ public class MapTests : GameTest
 		Assert.False(Get<AreaMap>(map, "areaMap").gameObject.activeSelf);
 
 		ResultWindow result = Fight(map);
+		Assert.NotNull(result);
+		foreach (string sound in new[] { "GongStart", "CutinCat", "CutinStruggle" }) Assert.Contains(sound, EngineHost.Played);
+		foreach (string cat in new[] { "myNeko", "enemyNeko" })
+			Assert.Contains(Get<UITweener[]>(Get<BattleNeko>(Get<BattleWindow>(map, "battleWindow"), cat), "battleAnim"), attack => attack.tweenFactor > 0f);
 		Assert.Equal("battle_tx_win", Get<UISprite>(result, "resultSprite").spriteName);
 		Assert.Equal("こうえんをせいは！", Get<UILabel>(result, "areaText").text);
 		Assert.Equal(230UL, GameModel.Instance.Food.FoodLimit);

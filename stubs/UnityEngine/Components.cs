@@ -1,5 +1,5 @@
 // Stand-in for the engine's built-in components and assets: Camera (orthographic and perspective mapping),
-// Renderer, Animator and Animation (states advancing with time), ParticleSystem, colliders, Mesh,
+// Renderer, Animator and Animation (states advancing with time; an Animator state's clip events), ParticleSystem, colliders, Mesh,
 // Sprite/Texture2D (blank, sized), TextAsset, AudioSource/AudioClip (recording what plays), GUI and
 // render settings. There is no renderer, physics or sound output.
 using System;
@@ -69,7 +69,7 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		class State { public float length = 1f; public string next; }
+		class State { public float length = 1f; public string next; public readonly List<KeyValuePair<float, string>> events = new List<KeyValuePair<float, string>>(); }
 		readonly Dictionary<string, State> states = new Dictionary<string, State>();
 		AnimatorStateInfo[] current = new AnimatorStateInfo[1];
 		float[] weights = { 1f };
@@ -79,6 +79,8 @@ namespace UnityEngine
 		/// <summary>Host: the layers and states the animator asset holds (length in seconds, the state that follows).</summary>
 		public void DefineLayers(int count) { current = new AnimatorStateInfo[count]; weights = new float[count]; weights[0] = 1f; }
 		public void DefineState(string name, float length, string next = null) { states[name] = new State { length = length, next = next }; }
+		/// <summary>Host: an event of a state's clip: the method messaged on this object as the state passes that point (normalized time, 0 = its first frame).</summary>
+		public void DefineEvent(string state, float at, string method) { states[state].events.Add(new KeyValuePair<float, string>(at, method)); }
 
 		public void Play(string stateName) { Play(stateName, -1, 0f); }
 		public void Play(string stateName, int layer) { Play(stateName, layer, 0f); }
@@ -103,9 +105,15 @@ namespace UnityEngine
 			for (int i = 0; i < current.Length; i++)
 			{
 				if (current[i].stateName == null) continue;
-				current[i].normalizedTime += dt / current[i].length;
+				AnimatorStateInfo was = current[i];
+				float now = current[i].normalizedTime += dt / current[i].length;
 				State s;
-				if (current[i].normalizedTime >= 1f && states.TryGetValue(current[i].stateName, out s) && s.next != null)
+				if (!states.TryGetValue(was.stateName, out s)) continue;
+				// The clip's events passed in this step, on a layer that has weight; one may play another state.
+				if (weights[i] > 0f)
+					foreach (var e in s.events)
+						if ((was.normalizedTime < e.Key || was.normalizedTime == 0f) && e.Key <= now) gameObject.SendMessage(e.Value);
+				if (current[i].stateName == was.stateName && now >= 1f && s.next != null)
 					current[i] = Enter(s.next, 0f);
 			}
 		}
