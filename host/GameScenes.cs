@@ -326,7 +326,7 @@ public static class GameScenes
 			| System.Reflection.BindingFlags.Public).GetValue(target);
 	}
 
-	// The left curtain closes by sliding from off-screen left to the middle; the right one leaves to the right.
+	// The left curtain closes by sliding from off-screen left to the middle, the right one from off-screen right.
 	static GameObject CurtainPrefab()
 	{
 		var manager = SceneBuilder.Make<CurtenManager>("CurtenPanel");
@@ -341,7 +341,7 @@ public static class GameScenes
 		var behaviour = Field<CurtenBehaviour>(manager, curtain);
 		EngineHost.Set(behaviour, "leftLimit", left);
 		EngineHost.Set(behaviour, "rightLimit", right);
-		behaviour.transform.localPosition = new Vector3(left, 0, 0);
+		behaviour.transform.localPosition = new Vector3(curtain == "LeftCurten" ? left : right, 0, 0);
 	}
 
 	static GameObject CommonPanelPrefab()

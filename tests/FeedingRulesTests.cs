@@ -57,11 +57,11 @@ public class FeedingRulesTests : GameTest
 		Assert.Equal(0UL, facility.GetBuyCost(99));
 		facility.PurchaseFacility(1);
 		Assert.Equal(23UL, facility.GetBuyCost(1));
-		Assert.Equal(1, GameModel.Instance.Plate.GetNowLevel());
+		Assert.Equal(2, GameModel.Instance.Plate.GetNowLevel());
 		facility.PurchaseFacility(1);
 		Assert.Equal(26UL, facility.GetBuyCost(1));
 		Assert.Equal(1f, GameModel.Instance.Food.FoodProduceSpeed);
-		Assert.Equal(2, GameModel.Instance.Plate.GetNowLevel());
+		Assert.Equal(3, GameModel.Instance.Plate.GetNowLevel());
 		facility.PurchaseFacility(8);
 		facility.GetFacilityData(8).level = 40;
 		Assert.Equal(Constants.MaxKariKariLimit, facility.GetBuyCost(8));

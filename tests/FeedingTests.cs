@@ -78,6 +78,16 @@ public class FeedingTests : GameTest
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
+	[Fact]
+	public void WithTheTitleSkippedTheFeedingScreenStartsOnceAndItsInfoBarMovesOn()
+	{
+		StartWithNewCat();
+		GameScenes.BuildFeeding();
+		EngineHost.RunFor(6f);
+		var karikari = GameModel.Instance.InformationMaster.Data.FindAll(x => x.Type == "karikari");
+		Assert.Equal(karikari[1].Text, Get<BrimmedFont>(Find<InformationBar>(), "informationText").text);
+	}
+
 	static UserData Data { get { return Get<UserDataRapper>(GameModel.Instance, "UserData").userData; } }
 
 	[Fact]
@@ -149,6 +159,8 @@ public class FeedingTests : GameTest
 
 		PlateImage eaten = Get<PlateImage>(source, "plateInstance");
 		eaten.SendMessage("OnTriggerEnter", Get<MyNekoEatTrigger>(neko, "eatTrigger").GetComponent<BoxCollider>());
+		// A second trigger before the plate is gone eats nothing more.
+		eaten.SendMessage("OnTriggerEnter", Get<MyNekoEatTrigger>(neko, "eatTrigger").GetComponent<BoxCollider>());
 		EngineHost.Frames(2);
 		Assert.Equal(10UL, GameModel.Instance.Food.NowFood);
 		Assert.Equal(9.95f + 20 / 9.95f * 0.04f, GameModel.Instance.Food.NekoWeight, 4);
@@ -206,7 +218,7 @@ public class FeedingTests : GameTest
 			EngineHost.Frame();
 		}
 		Assert.Equal(0.5f + 2f + 600f, GameModel.Instance.Food.FoodProduceSpeed);
-		Assert.Equal(3, GameModel.Instance.Plate.GetNowLevel());
+		Assert.Equal(4, GameModel.Instance.Plate.GetNowLevel());
 		Assert.True(GameModel.Instance.User.IsTutorialEnded(GameModel.TutorialStep.Status_OpenFoodMenu));
 		Assert.True(Get<Animator>(Get<FacilityCharaManager>(feeding, "charaManager").GetComponentsInChildren<FacilityChara>()[1], "animator").GetCurrentAnimatorStateInfo(0).IsName("appear"));
 		Assert.True(Get<Animator>(Get<NekoPaw>(feeding, "nekoPaw"), "superNekoPawAnimator").GetCurrentAnimatorStateInfo(0).IsName("appear"));

@@ -1,4 +1,5 @@
 // J1-J4: the start, saving and restoring, reminders and the curtain's scene change.
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,9 @@ public class StartTests : GameTest
 		Assert.Equal(24, GameModel.Instance.AreaMaster.Data.Count);
 		Assert.NotEqual("###karikari###", GameModel.Instance.GetText("karikari"));
 		Assert.Contains("MainBGM", EngineHost.Played);
+		ModelBase old = GameModel.Instance.User;
+		GameModel.Instance.InitModels();
+		Assert.DoesNotContain(old, Get<System.Collections.Generic.List<ModelBase>>(GameModel.Instance, "_modelContainer"));
 		Assert.Empty(EngineHost.Exceptions);
 	}
 
@@ -144,20 +148,22 @@ public class SaveTests : GameTest
 
 public class CurtainTests : GameTest
 {
-	[Fact]
-	public void CurtainSlidesClosedThenTheNamedSceneLoadsWithItsMusic()
+	[Theory]
+	[InlineData(true)]
+	[InlineData(false)]
+	public void CurtainSlidesClosedThenTheNamedSceneLoadsWithItsMusic(bool isLeft)
 	{
 		CommonObject common = StartWithNewCat();
 		EngineHost.LevelName = Constants.KariKari;
-		CurtenBehaviour left = Get<CurtenBehaviour>(Get<CurtenManager>(common, "curtenManager"), "LeftCurten");
+		CurtenBehaviour curtain = Get<CurtenBehaviour>(Get<CurtenManager>(common, "curtenManager"), isLeft ? "LeftCurten" : "RightCurten");
 		EngineHost.Frames(30);
 
-		GameModel.Instance.AutoInCurten(true, Constants.Map);
+		GameModel.Instance.AutoInCurten(isLeft, Constants.Map);
 		EngineHost.Frames(9);
-		Assert.InRange(left.transform.localPosition.x, -Screen.width + 1, -1);
+		Assert.InRange(Math.Abs(curtain.transform.localPosition.x), 1, Screen.width - 1);
 		RunUntilLoaded(Constants.Map);
 
-		Assert.Equal(0f, left.transform.localPosition.x, 3);
+		Assert.Equal(0f, curtain.transform.localPosition.x, 3);
 		Assert.Equal(Constants.Map, Application.loadedLevelName);
 		Assert.Equal("BattleBGM", EngineHost.Played[EngineHost.Played.Count - 1]);
 	}

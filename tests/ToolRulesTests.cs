@@ -117,7 +117,8 @@ public class ToolRulesTests : GameTest
 		header.localPosition = start;
 		Camera camera = ToolTests.BuildCamera<CameraController>(false, c => c.headerObj = new[] { header });
 
-		Assert.Equal(71f, camera.fieldOfView);
+		// The base 640x960 view's right edge, 10 units ahead, lands on the screen's right edge.
+		Assert.Equal(1080f, camera.WorldToScreenPoint(new Vector3(10 * (float)Math.Tan(Math.PI / 6) * 2 / 3, 0, 10)).x, 1);
 		Assert.Equal(88 * 1.6875f, camera.WorldToScreenPoint(header.position).y - camera.WorldToScreenPoint(start).y, 2);
 		Assert.Equal(10f, header.position.z, 3);
 	}
@@ -129,7 +130,7 @@ public class ToolRulesTests : GameTest
 		Camera show = ToolTests.BuildCamera<KRCameraController>(false);
 		Camera tallBox = ToolTests.BuildCamera<KRCameraController>(true, k => k.clipMode = KRCameraController.CLIP_MODE.BLACK_RECT);
 		EngineHost.Frame();
-		Assert.Equal(new[] { 71f, 1.185f }, new[] { show.fieldOfView, show.orthographicSize }, (a, b) => Math.Abs(a - b) < 1e-3f);
+		Assert.Equal(new[] { 68.765f, 1.185f }, new[] { show.fieldOfView, show.orthographicSize }, (a, b) => Math.Abs(a - b) < 1e-3f);
 		AssertRect(0, 0.078f, 1, 0.844f, tallBox.rect);
 		Assert.Null(show.GetComponent<KRCameraController>());
 

@@ -83,6 +83,7 @@ public class WindowRulesTests : GameTest
 	{
 		var setting = new SettingModel(new UserDataRapper());
 		setting.SetEnableSE(false);
+		setting.SetEnableBGM(false);
 		Assert.True(setting.isEnableBGM());
 		Assert.True(setting.isEnableSE());
 

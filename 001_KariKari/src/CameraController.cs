@@ -300,8 +300,8 @@ public class CameraController : ExtMonoBehaviour {
 				
 				// A wider screen leaves the camera as is, with scale = height/960. A taller screen
 				// enlarges the vertical view by ratio/1.5 so the base width stays visible. For
-				// 1080x1920, the orthographic size becomes 1.185 times the base, or the field of
-				// view (int)(60*1.185) = 71, and scale = 1080/640 = 1.6875.
+				// 1080x1920, the orthographic size becomes 1.185 times the base, or the tangent of
+				// half the field of view does, giving 68.77 degrees, and scale = 1080/640 = 1.6875.
 				if (baseAspectRatio > clipAspectRatio) {
 					scale = Screen.height/BASE_HEIGHT;
 				}
@@ -312,7 +312,7 @@ public class CameraController : ExtMonoBehaviour {
 						camera.orthographicSize = baseOrthoGraphicSize * calcedAspectRatio;
 					}else 
 					{
-						camera.fieldOfView = (int)(baesFieldOfView * calcedAspectRatio);						
+						camera.fieldOfView = 2f * Mathf.Atan(Mathf.Tan(baesFieldOfView * 0.5f * Mathf.Deg2Rad) * calcedAspectRatio) * Mathf.Rad2Deg;
 					}
 					scale = Screen.width/BASE_WIDTH;
 				}

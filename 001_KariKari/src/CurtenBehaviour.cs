@@ -44,7 +44,7 @@ public class CurtenBehaviour : MonoBehaviour {
 		iTween.Stop(gameObject);
 
 		Hashtable param = new Hashtable();
-		param.Add("x", rightLimit);
+		param.Add("x", isLeft?rightLimit:leftLimit);
 		param.Add("time", 0.3f);
 		param.Add("islocal", true);
 		param.Add("easetype", iTween.EaseType.easeOutSine);

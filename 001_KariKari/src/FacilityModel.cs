@@ -38,13 +38,13 @@ public class FacilityModel:ModelBase
             facility.level++;
         }
 
-        // This check reads the rate stored before the purchase, because UpdateFoodProduceSpeed
-        // runs only afterwards. At most one plate level is gained per call. Example: a stored rate
-        // of 5 gives 500, so a next plate whose KariKariLimit is below 500 triggers a level up.
+        // This check reads the rate with the purchase counted, since the stored one is updated
+        // only afterwards. At most one plate level is gained per call. Example: a rate of 5 gives
+        // 500, so a next plate whose KariKariLimit is below 500 triggers a level up.
         PlateMasterData nextPlate = GameModel.Instance.PlateMaster.GetData(GameModel.Instance.Plate.GetNowLevel() + 1);
 
         // 現在の量的に次レベルの更新に達していたら
-        if (nextPlate != null && nextPlate.KariKariLimit < GameModel.Instance.Food.FoodProduceSpeed * 100f)
+        if (nextPlate != null && nextPlate.KariKariLimit < GetTotalAddFps() * 100f)
         {
             // お皿をLevelUPさせる
             GameModel.Instance.Plate.LevelUp();

@@ -141,6 +141,7 @@ public class FoodFactory : MonoBehaviour
 			{
 				StoreReuseFood(food);
 				m_foodList.Remove(food);
+				--i;
 			}
 		}
 	}

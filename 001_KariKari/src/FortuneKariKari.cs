@@ -61,7 +61,7 @@ public class FortuneKariKari : MonoBehaviour
 		SetParent(parent);
 
 		// Start Sprite Setting
-		sprite.name = Names[(int)SpriteType.Normal];
+		sprite.spriteName = Names[(int)SpriteType.Normal];
 		nowType = SpriteType.Normal;
 
 		InitPosAndSpeed();
@@ -78,7 +78,7 @@ public class FortuneKariKari : MonoBehaviour
 		if( ySpeed > 0.0f )
 		{
 			nowTime = Random.Range(0.0f, 1.0f / ySpeed);
-		    yPos = -(Mathf.Cos(Mathf.PI * nowTime * ySpeed)) / (Mathf.PI * ySpeed) * yRange * ySpeed;
+		    yPos += -(Mathf.Cos(Mathf.PI * nowTime * ySpeed)) / (Mathf.PI * ySpeed) * yRange * ySpeed;
 		}
 		else
 		{

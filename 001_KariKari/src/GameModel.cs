@@ -143,6 +143,7 @@ public class GameModel
         {
             model.Dispose();
         }
+        _modelContainer.Clear();
 
         User = new UserModel(UserData);
         _modelContainer.Add(User);

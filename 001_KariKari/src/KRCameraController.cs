@@ -51,11 +51,11 @@ public class KRCameraController : MonoBehaviour {
             case CLIP_MODE.SHOW_OUT_OF_CAM:
                 float aspectRevision = screenSize / baseAspect;
                 // Only taller screens change: at 1080x1920 the factor is 1.185, giving field of
-                // view 71 and orthographic size 1.185, while wider screens keep the defaults and
-                // show more at the sides.
+                // view 68.77 (the tangent of its half grows by the factor) and orthographic size
+                // 1.185, while wider screens keep the defaults and show more at the sides.
                 if (baseAspect <= screenSize)
                 {
-                   camera.fieldOfView = (int)(DEFAULT_FIELD_OF_VIEW * aspectRevision);
+                   camera.fieldOfView = 2f * Mathf.Atan(Mathf.Tan(DEFAULT_FIELD_OF_VIEW * 0.5f * Mathf.Deg2Rad) * aspectRevision) * Mathf.Rad2Deg;
                    camera.orthographicSize = DEFAULT_ORTHOGRAPHIC_SIZE * aspectRevision;
                 }
                 break;

@@ -25,6 +25,7 @@ public class KariKariController : MonoBehaviour
 
 	[SerializeField] private UIPanel KariKariPanel;
 	private UIPanel TitlePanel;
+	private bool isStartedKariKari = false;
 	[SerializeField] private UIPanel FacilityPanel;
 
 	[SerializeField] private UIButton loginButton;
@@ -171,6 +172,12 @@ public class KariKariController : MonoBehaviour
 
 	private void OnStartKariKari()
 	{
+		// With the title skipped, both Start and the title's fade-out end call this; it runs once.
+		if (isStartedKariKari)
+		{
+			return;
+		}
+		isStartedKariKari = true;
 		GameModel.Instance.ShowInformationBar("karikari");
 		CheckFortuneKariKariOnStart();
 		ShowTutorial();

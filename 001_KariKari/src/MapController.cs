@@ -335,6 +335,8 @@ public class MapController : CustomMonoBehaviour
 
     private void StartMapUpdate()
     {
+        LockTapZoom = false;
+
         // 全取り後ならクリアシーン
         if (GameModel.Instance.Map.IsCompleteArea())
         {
@@ -349,8 +351,6 @@ public class MapController : CustomMonoBehaviour
         {
             cameraManager.LockCamera(true);
         }
-
-        LockTapZoom = false;
     }
 
     /// <summary>
@@ -530,6 +530,7 @@ public class MapController : CustomMonoBehaviour
 
         // トータルリザルト中はロック
         cameraManager.LockCamera(true);
+        LockTapZoom = true;
 
         // エリア選択を解除しておく
         areaMap.OnSelectForward();

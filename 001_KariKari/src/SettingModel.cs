@@ -23,6 +23,10 @@ public class SettingModel : ModelBase
 	}
 
 	public void SetEnableBGM(bool isEnable){
+		if (data.userData == null) {
+			
+			return;
+		}
 		data.userData.enableBGM = isEnable;
 		
 		SingletonExtMonoBehaviour<AudioManager>.Instance.ToggleBGM();

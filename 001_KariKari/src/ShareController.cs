@@ -296,10 +296,10 @@ public class ShareController : MonoBehaviour
 		float timeout = 5.0f;
 		Application.CaptureScreenshot (imageFilename);
 		float time = 0;
-		// Polls every 0.1 s until the file exists or the summed Time.deltaTime reaches 5. The
-		// callback then runs with the path whether or not the file appeared.
+		// Polls every 0.1 s until the file exists or 5 s have passed. The callback then runs with
+		// the path whether or not the file appeared.
 		while (!File.Exists (Application.persistentDataPath + "/" + imageFilename) && time < timeout) {
-			time += Time.deltaTime;
+			time += 0.1f;
 			progressText = "Capturing...";
 			yield return new WaitForSeconds (0.1f);
 		}
