@@ -91,7 +91,7 @@ public class AreaInfoWindow : MonoBehaviour
     /// </summary>
     public void CloseAreaInfo()
     {
-        SingletonExtMonoBehaviour<AudioManager>.Instance.PlayPopupClose();
+        AudioManager.Instance.PlayPopupClose();
 
         gameObject.SetActive( false );
         Controller.CloseMyNekoComment();
@@ -104,7 +104,7 @@ public class AreaInfoWindow : MonoBehaviour
     /// <param name="canBattle">バトルする場合はtrue</param>
     public void ShowAreaInfo( int areaId, bool canBattle )
     {
-        SingletonExtMonoBehaviour<AudioManager>.Instance.PlayPopupOpen();
+        AudioManager.Instance.PlayPopupOpen();
 
         //エリアIDからそのエリアの情報と敵の情報を持ってくる
         AreaMasterData areaData = GameModel.Instance.AreaMaster.GetData( areaId );
@@ -170,7 +170,7 @@ public class AreaInfoWindow : MonoBehaviour
             //「マイネコボタンにイベントデリゲートの追加」
             areaActionButton.onClick.Add( new EventDelegate( () =>
                                                              {
-                                                                 SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideStrong();
+                                                                 AudioManager.Instance.PlayDecideStrong();
 
                                                                 //背景画像を変更するイベント送信
                                                                 GameModel.Instance.User.SelectBackGroundName = areaData.BackGroundImageName;
@@ -211,7 +211,7 @@ public class AreaInfoWindow : MonoBehaviour
             //攻撃ボタンにイベントデリゲートの追加
             areaActionButton.onClick.Add( new EventDelegate( () =>
                                                              {
-                                                                 SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideStrong();
+                                                                 AudioManager.Instance.PlayDecideStrong();
                                                                  Controller.OnBattleButton( areaId, enemyData.GetEnemyWeight() > GameModel.Instance.Food.NekoWeight );
                                                              }
                                                             ) );

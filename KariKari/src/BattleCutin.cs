@@ -70,7 +70,7 @@ public class BattleCutin : MonoBehaviour {
             cutinAnim.Play( loseAnimation );
         }
 
-        SingletonExtMonoBehaviour<AudioManager>.Instance.PlayCutinStart();
+        AudioManager.Instance.PlayCutinStart();
     }
 
     /// <summary>
@@ -137,23 +137,23 @@ public class BattleCutin : MonoBehaviour {
 
 
     public void GongStart() {
-        SingletonExtMonoBehaviour<AudioManager>.Instance.PlayGongStart();
+        AudioManager.Instance.PlayGongStart();
     }
 
     public void CutinStart()
     {
-        SingletonExtMonoBehaviour<AudioManager>.Instance.PlayCutinStart();
+        AudioManager.Instance.PlayCutinStart();
     }
 
 
     public void CutinCat()
     {
-        SingletonExtMonoBehaviour<AudioManager>.Instance.PlayCutinCat();
+        AudioManager.Instance.PlayCutinCat();
     }
 
     public void CutinStrunggle()
     {
-        SingletonExtMonoBehaviour<AudioManager>.Instance.PlayCutinStruggle();
+        AudioManager.Instance.PlayCutinStruggle();
     }
 
 }

@@ -237,7 +237,7 @@ public class BattleWindow : MonoBehaviour {
 		case BattleStep.Cutin:
 			if(battleCutin.isEnd()){
 
-				SingletonExtMonoBehaviour<AudioManager>.Instance.PlayCutinEnd();
+				AudioManager.Instance.PlayCutinEnd();
 
 				smokeFx.gameObject.SetActive( true );
 				smokeFx.Play();
@@ -253,7 +253,7 @@ public class BattleWindow : MonoBehaviour {
 			waitFx -= Time.deltaTime;
 			if(waitFx <= 0f){
 
-				SingletonExtMonoBehaviour<AudioManager>.Instance.PlayGongEnd();
+				AudioManager.Instance.PlayGongEnd();
 
 				playResultAnim();
 				nextStep = BattleStep.ResultCutin;

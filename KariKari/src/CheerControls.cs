@@ -23,7 +23,7 @@ public class CheerControls : MonoBehaviour {
 		yield return new WaitForSeconds(0.1f);
 
 		Drum.GetComponent<Animation>().Play("Button");
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDon();
+		AudioManager.Instance.PlayDon();
 	}
 
 	IEnumerator PlayHornDelay()
@@ -31,6 +31,6 @@ public class CheerControls : MonoBehaviour {
 		yield return new WaitForSeconds(0.1f);
 		
 		Horn.GetComponent<Animation>().Play("Button");
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayPafu();
+		AudioManager.Instance.PlayPafu();
 	}
 }

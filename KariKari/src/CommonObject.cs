@@ -96,12 +96,12 @@ public class CommonObject : MonoBehaviour {
 				//通知関連の予約
 				GameModel.Instance.ScheduleComebackNotification();
 				GameModel.Instance.ScheduleFullFoodNotification();
-				SingletonExtMonoBehaviour<AudioManager>.Instance.PauseMusic();
+				AudioManager.Instance.PauseMusic();
 				Save();
 			}else{
 				//通知関連をキャンセル
 				GameModel.Instance.CancelAllLocalNotifications();
-				SingletonExtMonoBehaviour<AudioManager>.Instance.ResumeMusic();
+				AudioManager.Instance.ResumeMusic();
 				Load();
 			}
 		}

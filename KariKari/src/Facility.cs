@@ -39,12 +39,12 @@ public class Facility : MonoBehaviour
 		if (window.IsActive())
         {
             window.ChangeTarget(targetFacility);
-			SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideNormal();
+			AudioManager.Instance.PlayDecideNormal();
         }
         else
         {
             window.Open(targetFacility);
-			SingletonExtMonoBehaviour<AudioManager>.Instance.PlayPopupOpen();
+			AudioManager.Instance.PlayPopupOpen();
         }
 	}
 
@@ -82,7 +82,7 @@ public class Facility : MonoBehaviour
 	private void OnCloseButton()
 	{
 		CloseWindow(false);
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayPopupClose();
+		AudioManager.Instance.PlayPopupClose();
 	}
 
     // 購入時に、初めて次のレベルのキャラクタが出現するかと、閉じるかを制御する
@@ -97,7 +97,7 @@ public class Facility : MonoBehaviour
             CloseWindow(false);
         }
 
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideStrong();
+		AudioManager.Instance.PlayDecideStrong();
     }
 
     // 施設訪問者キャラクター

@@ -130,7 +130,7 @@ public class FacilityIconList : MonoBehaviour
 		if (openDetailWindow != null)
 		{
             openDetailWindow(targetFacility);
-			SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideNormal();
+			AudioManager.Instance.PlayDecideNormal();
         }
 	}
 

@@ -105,7 +105,7 @@ public class FacilityWindow : MonoBehaviour
 	private void OnGoToMapButton()	//マップに進むボタン
 	{
 		GameModel.Instance.AutoInCurten (true);
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideStrong();
+		AudioManager.Instance.PlayDecideStrong();
 	}
 
 	private void SetTargetFacility(OneFacility _targetFacility)

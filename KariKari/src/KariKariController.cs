@@ -229,7 +229,7 @@ public class KariKariController : MonoBehaviour
 			fortuneKariKari.onTapped = OnFortuneKariKariTap;
 			fortuneKariKari.onReachEndPos = OnFortuneKariKariEndPos;
 			this.fortuneKariKariInstance = fortuneKariKari;
-			SingletonExtMonoBehaviour<AudioManager>.Instance.PlayFortuneShow();
+			AudioManager.Instance.PlayFortuneShow();
 		}
 		else
 		{

@@ -66,9 +66,9 @@ public class MyNeko : MonoBehaviour
 		CreateFontParticle ();
 		updateTriggerPosition = _updateTriggerPosition;
 		UpdateMyNeko (fixWidth, fixHeight);
-		tapAudios[0] = SingletonExtMonoBehaviour<AudioManager>.Instance.PlayNekoCry1;
-		tapAudios[1] = SingletonExtMonoBehaviour<AudioManager>.Instance.PlayNekoCry2;
-		tapAudios[2] = SingletonExtMonoBehaviour<AudioManager>.Instance.PlayNekoCry3;
+		tapAudios[0] = AudioManager.Instance.PlayNekoCry1;
+		tapAudios[1] = AudioManager.Instance.PlayNekoCry2;
+		tapAudios[2] = AudioManager.Instance.PlayNekoCry3;
 	}
 
 	public void UpdateMyNeko(int fixWidth, int fixHeight)
@@ -143,7 +143,7 @@ public class MyNeko : MonoBehaviour
 				else if(randomValue < 95)	// あくび
 				{
 					StartPlayAnimatorState("yawn");
-					SingletonExtMonoBehaviour<AudioManager>.Instance.PlayNekoYawn ();
+					AudioManager.Instance.PlayNekoYawn ();
 				}
 				else if(randomValue < 100) 	// 寝る
 				{
@@ -177,7 +177,7 @@ public class MyNeko : MonoBehaviour
 		AddFood (actualEatFood, worldPosition);
 		animator.Play("eat", 0, 0);
 
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayNekoEat ();
+		AudioManager.Instance.PlayNekoEat ();
 	}
 
 	private bool CheckPlayTapAudioInterval()

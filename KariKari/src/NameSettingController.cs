@@ -55,7 +55,7 @@ public class NameSettingController : MonoBehaviour {
 		StartButtonLabel.text = LocalizationManager.GetText("start");
 		StartButton.onClick.Add(new EventDelegate(delegate() {
 					
-			SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideStrong ();
+			AudioManager.Instance.PlayDecideStrong ();
 				
 			// ハンドルネームの検証（入れてない、空白だけ）
 			NameSettingTextBox.value = NameSettingTextBox.value.Trim ();
@@ -74,7 +74,7 @@ public class NameSettingController : MonoBehaviour {
 		// ネコの描画エリアを初期化
 		myneko.Initialize (myNekoFixSizeWidth, myNekoFixSizeHeight, false);
 		
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayMainBGM();
+		AudioManager.Instance.PlayMainBGM();
 		
 		Story.PlayStory ();
 

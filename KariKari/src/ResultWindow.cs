@@ -97,7 +97,7 @@ public class ResultWindow : MonoBehaviour {
 	public void SetParam( bool isWin )
 	{
 		// BGMを止める
-		SingletonExtMonoBehaviour<AudioManager>.Instance.StopBGM();
+		AudioManager.Instance.StopBGM();
 
 		resultState = STATE.OPEN;
 
@@ -169,7 +169,7 @@ public class ResultWindow : MonoBehaviour {
 				GameModel.Instance.CheckAndExecReviewPrompt();
 			}
 
-			SingletonExtMonoBehaviour<AudioManager>.Instance.PlayWin();
+			AudioManager.Instance.PlayWin();
 		}
 		else
 		{
@@ -199,7 +199,7 @@ public class ResultWindow : MonoBehaviour {
 			message.text = GameModel.Instance.GetText( "weightUpMessage" );
 			buttonLabel.text = GameModel.Instance.GetText( "backToKariKari" );
 
-			SingletonExtMonoBehaviour<AudioManager>.Instance.PlayLose();
+			AudioManager.Instance.PlayLose();
 		}
 
 		GameModel.Instance.ShowTutorial( 5 );
@@ -258,7 +258,7 @@ public class ResultWindow : MonoBehaviour {
 			break;
 		}
 
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideNormal();
+		AudioManager.Instance.PlayDecideNormal();
 	}
 
 	public bool isEnd()

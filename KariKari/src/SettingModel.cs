@@ -29,7 +29,7 @@ public class SettingModel : ModelBase
 		}
 		data.userData.enableBGM = isEnable;
 		
-		SingletonExtMonoBehaviour<AudioManager>.Instance.ToggleBGM();
+		AudioManager.Instance.ToggleBGM();
 	}
 
 	public void SetEnableSE(bool isEnable){

@@ -30,7 +30,7 @@ public class SettingOpenButton : MonoBehaviour
     void OpenWindow()
     {
 		GameModel.Instance.Map.LockCamera (true);
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideNormal ();
+		AudioManager.Instance.PlayDecideNormal ();
         settingWindowInst.gameObject.SetActive(true);
         GameModel.Instance.ShowMobageAdIconList();
     }

@@ -82,7 +82,7 @@ public class SettingWindow : MonoBehaviour
     {
         // Undoes OpenWindow: ad icons hidden, decide sound played, camera unlocked.
         GameModel.Instance.HideMobageAdIconList();
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideNormal ();
+		AudioManager.Instance.PlayDecideNormal ();
 		GameModel.Instance.Map.LockCamera (false);
         this.gameObject.SetActive(false);
     }

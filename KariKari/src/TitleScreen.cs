@@ -15,7 +15,7 @@ public class TitleScreen : MonoBehaviour
     {
         if (!isClicked)
         {
-            SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideStrong();
+            AudioManager.Instance.PlayDecideStrong();
             isClicked = true;
 
             Controller.HideTitleScreen();

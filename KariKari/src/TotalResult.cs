@@ -88,14 +88,14 @@ public class TotalResult : MonoBehaviour {
 	public void Open()
 	{
 		// BGMを止める
-		SingletonExtMonoBehaviour<AudioManager>.Instance.StopBGM();
+		AudioManager.Instance.StopBGM();
 
 		setCompleteParam();
 
 		openAnim.gameObject.SetActive(true);
 		openAnim.Play();
 
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayConquest();
+		AudioManager.Instance.PlayConquest();
 
 		step = STEP.TOTAL_RESULT;
 	}
@@ -184,7 +184,7 @@ public class TotalResult : MonoBehaviour {
 			effect.PlaySmoke();
 
 			// BGMを戻す
-			SingletonExtMonoBehaviour<AudioManager>.Instance.PlayBattleBGM();
+			AudioManager.Instance.PlayBattleBGM();
 
 			button.gameObject.SetActive( false );
 
@@ -199,7 +199,7 @@ public class TotalResult : MonoBehaviour {
 			break;
 		}
 
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideNormal();
+		AudioManager.Instance.PlayDecideNormal();
 	}
 	
 	public bool isEnd()

@@ -36,7 +36,7 @@ public class TransitionButton : MonoBehaviour
 			// Marking the map as checked stops CheckUpdateBattleTutorial from showing the balloon
 			// from now on.
 			GameModel.Instance.User.StillMapCheckedConfidenceLevel = true;
-			SingletonExtMonoBehaviour<AudioManager>.Instance.PlayTransition();
+			AudioManager.Instance.PlayTransition();
 			GameModel.Instance.Map.LockCamera (true);
 			GameModel.Instance.AutoInCurten (true);
 		}));

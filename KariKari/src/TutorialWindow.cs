@@ -44,7 +44,7 @@ public class TutorialWindow : MonoBehaviour
 		// The tutorial is marked as seen as soon as it opens, so it will not appear again whether
 		// or not it is closed later.
 		GameModel.Instance.User.SetTutorialEnded(id);
-		SingletonExtMonoBehaviour<AudioManager>.Instance.PlayPopupOpen();
+		AudioManager.Instance.PlayPopupOpen();
 		return true;
 	}
 
@@ -53,7 +53,7 @@ public class TutorialWindow : MonoBehaviour
 		// Close時にアニメーションをしているのにClose処理をするとおかしくなるから
 		if (animator.GetCurrentAnimatorStateInfo (0).IsName ("idle")) {
 			GameModel.Instance.CloseTutorial ();
-			SingletonExtMonoBehaviour<AudioManager>.Instance.PlayDecideNormal();
+			AudioManager.Instance.PlayDecideNormal();
 		}
 	}
 

@@ -104,7 +104,7 @@ namespace KariKari
                 return;
             }
 
-            SingletonExtMonoBehaviour<AudioManager>.Instance.PlayPlateDrag();
+            AudioManager.Instance.PlayPlateDrag();
         }
     }
 }
