@@ -209,11 +209,11 @@ public class CameraController : ExtMonoBehaviour {
 	/// </returns>
 	public static int HeaderOffset()
 	{
-		// corsh is the stored ratio over the base 1.5. Above 1 the screen is taller than the base,
+		// relativeAspectRatio is the stored ratio over the base 1.5. Above 1 the screen is taller than the base,
 		// and half the extra height goes to each end. For 1080x1920, 1.7778/1.5 = 1.185, and
 		// (960*1.185 - 960)/2 truncates to 88. At or below 1 there is no vertical overflow.
-		float corsh = aspectRatio / (BASE_HEIGHT/BASE_WIDTH);
-		return (corsh <= 1) ? 0 : (int)((BASE_HEIGHT*corsh - BASE_HEIGHT)/2);
+		float relativeAspectRatio = aspectRatio / (BASE_HEIGHT/BASE_WIDTH);
+		return (relativeAspectRatio <= 1) ? 0 : (int)((BASE_HEIGHT*relativeAspectRatio - BASE_HEIGHT)/2);
 	}
 	
 	/// <summary>
@@ -224,9 +224,9 @@ public class CameraController : ExtMonoBehaviour {
 	/// </returns>	
 	public static int FooterOffset()
 	{
-		float corsh = aspectRatio / (BASE_HEIGHT/BASE_WIDTH);
+		float relativeAspectRatio = aspectRatio / (BASE_HEIGHT/BASE_WIDTH);
 		// Mirror of HeaderOffset: -88 in the 1080x1920 example.
-		return (corsh <= 1) ? 0 : -(int)((BASE_HEIGHT*corsh - BASE_HEIGHT)/2);
+		return (relativeAspectRatio <= 1) ? 0 : -(int)((BASE_HEIGHT*relativeAspectRatio - BASE_HEIGHT)/2);
 	}
 	
 	/// <summary>
@@ -237,12 +237,12 @@ public class CameraController : ExtMonoBehaviour {
 	/// </returns>
 	public static int LeftOffset()
 	{
-		float corsh = aspectRatio / (BASE_HEIGHT/BASE_WIDTH);
+		float relativeAspectRatio = aspectRatio / (BASE_HEIGHT/BASE_WIDTH);
 		// For screens wider than the base, the width matching a 960 base height is 960/ratio, and
 		// half the excess sits on each side. 768x1024 has ratio 1.333, 960/1.333 = 720, and (720 -
 		// 640)/2 = 40, so this returns -40. The test uses the stored ratio but the width uses the
 		// live one. At exactly 1.5 the result is 0.
-		return (corsh <= 1) ? -(int)((BASE_HEIGHT/ScreenAspectRatio - BASE_WIDTH)/2) : 0;
+		return (relativeAspectRatio <= 1) ? -(int)((BASE_HEIGHT/ScreenAspectRatio - BASE_WIDTH)/2) : 0;
 	}
 	
 	/// <summary>
@@ -253,9 +253,9 @@ public class CameraController : ExtMonoBehaviour {
 	/// </returns>	
 	public static int RightOffset()
 	{
-		float corsh = aspectRatio / (BASE_HEIGHT/BASE_WIDTH);
+		float relativeAspectRatio = aspectRatio / (BASE_HEIGHT/BASE_WIDTH);
 		// Positive counterpart of LeftOffset: +40 for 768x1024.
-		return (corsh <= 1) ? (int)((BASE_HEIGHT/ScreenAspectRatio - BASE_WIDTH)/2) : 0;
+		return (relativeAspectRatio <= 1) ? (int)((BASE_HEIGHT/ScreenAspectRatio - BASE_WIDTH)/2) : 0;
 	}
 	
 	void Awake () {

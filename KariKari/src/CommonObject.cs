@@ -44,11 +44,11 @@ public class CommonObject : MonoBehaviour {
 			// NullReferenceException.
 			GameObject uiRoot = GameObject.Find ("UI Root");
 			if(uiRoot != null){
-				GameObject gameObject = Instantiate (curtenPanelPrefab) as GameObject;
-				gameObject.transform.parent = uiRoot.GetComponentInChildren<UICamera>().transform;
-				gameObject.transform.localScale = new Vector3(1,1,1);
+				GameObject curtenPanel = Instantiate (curtenPanelPrefab) as GameObject;
+				curtenPanel.transform.parent = uiRoot.GetComponentInChildren<UICamera>().transform;
+				curtenPanel.transform.localScale = new Vector3(1,1,1);
 
-				curtenManager = gameObject.GetComponent<CurtenManager>();
+				curtenManager = curtenPanel.GetComponent<CurtenManager>();
 
 				commonPanel = Instantiate (CommonPanelPrefab) as GameObject;
 				commonPanel.transform.parent = uiRoot.GetComponentInChildren<UICamera>().transform;
@@ -173,8 +173,8 @@ public class CommonObject : MonoBehaviour {
 		public string LoadMasterTextAsset(string path){
 			// The path is relative to a Resources folder and carries no extension; if no TextAsset
 			// is found there, the cast gives null and .text throws.
-			TextAsset bytes = Resources.Load (path) as TextAsset;
-			return bytes.text;
+			TextAsset textAsset = Resources.Load (path) as TextAsset;
+			return textAsset.text;
 		}
 
 		public void ShowInformationBar(string type){

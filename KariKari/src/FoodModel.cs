@@ -126,7 +126,7 @@ public class FoodModel:ModelBase
     {
         // gokuuiの生成量を設備ごとに記録しておく(表示用)
         //      （生成量は、設備で作ったねこの重さ）
-        double foodTimeMultipleSpeed = producedFoodThisTime;
+        double remainingFood = producedFoodThisTime;
         // Each facility claims its elapsed seconds times its own rate from the remaining pool, in
         // list order. When the pool runs out, the current facility is clipped and the rest get
         // nothing. Example: pool 10, two facilities with rates 3 and 4 over 2 seconds: the first
@@ -137,22 +137,22 @@ public class FoodModel:ModelBase
             double diffProduceFood = diffTime.TotalSeconds * addFPS;
 
             // 差分生成したゴハンを超えていれば
-            if (diffProduceFood > foodTimeMultipleSpeed)
+            if (diffProduceFood > remainingFood)
             {
                 // 超えずにストップする
-                diffProduceFood = foodTimeMultipleSpeed;
-                foodTimeMultipleSpeed = 0;
+                diffProduceFood = remainingFood;
+                remainingFood = 0;
             }
             else {
                 // なんにしても残りゴハン量から引く
-                foodTimeMultipleSpeed -= diffProduceFood;
+                remainingFood -= diffProduceFood;
             }
 
             // Fractional amounts keep adding up here across calls.
             facilityItem.producedFood += diffProduceFood;
 
             // もし得たgokuuiの生成量分(差分計算分)使い果たしたら離脱
-            if (foodTimeMultipleSpeed <= 0) {
+            if (remainingFood <= 0) {
                 break;
             }
         }

@@ -24,8 +24,8 @@ public class MountKariKari : MonoBehaviour
 			bgRate = viewRate;
 		}
 	
-		float bgWidth = (float)background.height / (float)background.width;
-		float bottomPos = background.height * (bgRate / bgWidth);
+		float backgroundRate = (float)background.height / (float)background.width;
+		float bottomPos = background.height * (bgRate / backgroundRate);
 		
 		transform.localPosition = new Vector3(0.0f, (-bottomPos*sizeUpRate) - bottomTopCrossHeight, 0.0f);
 		UpdateMaxBottomHeight();

@@ -128,7 +128,7 @@ public class MyNekoModel : ModelBase {
 		float retFactor = 0f;
 		float minWeight = 0f;
 		float maxWeight = 0f;
-		float tamenaWeight = GameModel.Instance.Food.NekoWeight;
+		float nekoWeight = GameModel.Instance.Food.NekoWeight;
 		
 		if (preSizeMasterData == null){
 			minWeight = GameModel.Instance.SmallMaster.GetData().defaultNekoWeight;
@@ -138,12 +138,12 @@ public class MyNekoModel : ModelBase {
 		}
 		
 		if (nowSizeMasterData == null){
-			maxWeight = tamenaWeight;
+			maxWeight = nekoWeight;
 		} else {
 			maxWeight = nowSizeMasterData.MaxWeight;
 		}
 		
-		retFactor = (tamenaWeight - minWeight) / (maxWeight - minWeight);
+		retFactor = (nekoWeight - minWeight) / (maxWeight - minWeight);
 		
 		// Clamp 0～1
 		retFactor = Mathf.Clamp(retFactor, 0f, 1f);

@@ -98,18 +98,18 @@ public class NekoPaw : MonoBehaviour
                 param.screenPosition = new Vector3(Input.mousePosition.x, Input.mousePosition.y, Input.mousePosition.z);
                 if (GameModel.Instance.Food != null)
                 {
-                    var num = 1;
+                    var particleNum = 1;
                     if (GameModel.Instance.Food.OneClickFood > 1)
                     {
-                        var diff = Mathf.Clamp(GameModel.Instance.Food.OneClickFood, 0, MAX_ONE_CLICK_FOR_PARTICLE) / 100f;
-                        diff = Mathf.Pow(diff, particleUpRate);
-                        num = (int)Mathf.FloorToInt((MAX_TAP_PARTICLE_NUM * diff));
+                        var particleRate = Mathf.Clamp(GameModel.Instance.Food.OneClickFood, 0, MAX_ONE_CLICK_FOR_PARTICLE) / 100f;
+                        particleRate = Mathf.Pow(particleRate, particleUpRate);
+                        particleNum = (int)Mathf.FloorToInt((MAX_TAP_PARTICLE_NUM * particleRate));
                     }
-                    if (num < 1)
+                    if (particleNum < 1)
                     {
-                        num = 1;
+                        particleNum = 1;
                     }
-                    param.maxParticles = num;
+                    param.maxParticles = particleNum;
                 }
 
                 particleSpawnar.CreateParticle(param);

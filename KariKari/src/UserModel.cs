@@ -343,8 +343,8 @@ public class UserModel : ModelBase
 		List<FortuneMasterData> fortuneMasterDataByAscending = new List<FortuneMasterData> ();
 		
 		// 確率加算処理と、用途ごとに確率が加算されていくデータのリスト
-		foreach (FortuneMasterData strFortuneMasterData in GameModel.Instance.FortuneMaster.Data) {
-			FortuneMasterData listMasterData = new FortuneMasterData (strFortuneMasterData);
+		foreach (FortuneMasterData fortuneMasterData in GameModel.Instance.FortuneMaster.Data) {
+			FortuneMasterData listMasterData = new FortuneMasterData (fortuneMasterData);
 			listMasterData.Probablity += totalProbablity;
 			fortuneMasterDataByAscending.Add (listMasterData);
 			totalProbablity = listMasterData.Probablity;
