@@ -142,7 +142,7 @@ public class BattleNeko : MonoBehaviour {
 
 
         // 攻撃アニメーションタイプ決定
-        animType = UnityEngine.Random.Range( 0, 2 );
+        animType = UnityEngine.Random.Range( 0, (int)BattleAnim.TYPE_MAX );
 
         // 左右かたむける
         float angle = 0f;

@@ -178,7 +178,7 @@ public class MapController : CustomMonoBehaviour
 
         // 直近で陣地を占領していたらそこにマップを中央に移動する
         Vector3 areaPos = areaMap.GetAreaPosition(GameModel.Instance.Map.LastOccupiedAreaID);
-        cameraManager.MoveCameraPosition(areaPos * mapSize, 0.5f, zoomTime);
+        cameraManager.MoveCameraPosition(areaPos * mapSize, zoomDelayTime, zoomTime);
 
         // 初期ズイーン　終了まで手動ズームはロック
         LockTapZoom = true;
@@ -253,7 +253,7 @@ public class MapController : CustomMonoBehaviour
         table.Add("oncomplete", "ZoomComplete");
         iTween.ScaleTo(areaMap.gameObject, table);
 
-        cameraManager.moveRectScale = 0.4333333f;
+        cameraManager.moveRectScale = mapSizeZoomOut / mapSize;
 
         isZoomIn = false;
         isBetweenZoom = true;

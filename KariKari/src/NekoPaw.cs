@@ -101,7 +101,7 @@ public class NekoPaw : MonoBehaviour
                     var particleNum = 1;
                     if (GameModel.Instance.Food.OneClickFood > 1)
                     {
-                        var particleRate = Mathf.Clamp(GameModel.Instance.Food.OneClickFood, 0, MAX_ONE_CLICK_FOR_PARTICLE) / 100f;
+                        var particleRate = Mathf.Clamp(GameModel.Instance.Food.OneClickFood, 0, MAX_ONE_CLICK_FOR_PARTICLE) / (float)MAX_ONE_CLICK_FOR_PARTICLE;
                         particleRate = Mathf.Pow(particleRate, particleUpRate);
                         particleNum = (int)Mathf.FloorToInt((MAX_TAP_PARTICLE_NUM * particleRate));
                     }
