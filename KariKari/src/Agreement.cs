@@ -6,10 +6,6 @@ using UnityEngine;
 
 public class Agreement : MonoBehaviour {
 
-public Agreement()
-{
-}
-
 public void OpenAgreementLite() {
 	Debug.Log("Opening Agreement Lite");
 	MobageSDKFacade.OpenDocument(MobageSDKFacade.MBG_DOCUMENT_TYPE.MBG_AGREEMENT_LITE);

@@ -104,7 +104,6 @@ public class AreaMap : MonoBehaviour
         }
 
         if ( selectableAreaList.Count > 0 ) {
-            Area a = selectableAreaList[ 0 ];
             SelectAreaInternal( true );
         }
 

@@ -30,9 +30,8 @@ public class ExtMonoBehaviour : MonoBehaviour {
 			}
 		}else 
 		{
-			Vector3 mousePos = Input.mousePosition;
-			mousePos.z = 10;
-			Vector3 pos = mousePos;
+			Vector3 pos = Input.mousePosition;
+			pos.z = 10;
 			// isDragging emulates touch phases. The press frame calls Began, every later frame
 			// while the button is held calls Moved even without movement, and the release frame
 			// calls Ended.

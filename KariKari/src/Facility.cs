@@ -17,7 +17,7 @@ public class Facility : MonoBehaviour
 
 		CloseWindow(true);
 
-		icons.openDetailWindow = new FacilityIconList._OpenDetailWindow(OpenWindow);
+		icons.openDetailWindow = OpenWindow;
 		window.buttonClose.onClick.Add(new EventDelegate(OnCloseButton));
 		window.SetOnBuiedAction(OnBuiedAction);
 	}

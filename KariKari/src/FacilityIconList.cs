@@ -99,7 +99,7 @@ public class FacilityIconList : MonoBehaviour
 		}
 		else 
 		{
-			bool isAnimationFast = isInitialStatus ? true : false;
+			bool isAnimationFast = isInitialStatus;
 			switch (status)
 			{
 			case Status.Active:

@@ -74,9 +74,8 @@ public class FacilityModel:ModelBase
 
         if (facilityMasterData != null && facilityItem != null)
         {
-            var calcLevel = facilityItem.level;
             // Production is linear in level: level 3 with AddFps 0.5 gives 1.5.
-            return calcLevel * facilityMasterData.AddFps;
+            return facilityItem.level * facilityMasterData.AddFps;
         }
 
         return 0;

@@ -221,7 +221,7 @@ public class FacilityWindow : MonoBehaviour
 		    {
 				string foodPerSec = GameModel.Instance.Facility.GetAddFps(targetFacility.facilityId).ToString("F1");
                 infoKariKariText.text = string.Format(LocalizationManager.GetText("faciWinInfoKariKariSpeed"), foodPerSec);
-                infoLevelNum.text = string.Empty + targetFacility.data.level.ToString();
+                infoLevelNum.text = targetFacility.data.level.ToString();
                 infoLevelText.text = string.Format(LocalizationManager.GetText("faciWinInfoLevelUnitNormal"), targetFacility.master.UnitName);
             }
         }

@@ -30,7 +30,7 @@ public class FontParticle : MonoBehaviour{
 
 				isAutoDestroy = _isAutoDestroy;
 				// Each call adds another listener, so OnFinished runs once per Initialize call.
-				spriteTweener.onFinished.Add (new EventDelegate (new EventDelegate.Callback (OnFinished)));
+				spriteTweener.onFinished.Add (new EventDelegate (OnFinished));
 				spriteTweener.PlayFoward (true, 1);
 		}
 

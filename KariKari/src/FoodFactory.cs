@@ -80,8 +80,7 @@ public class FoodFactory : MonoBehaviour
 	{
 		if (m_reuseFoodQueue.Count > 0)
 		{
-			Food foodData = m_reuseFoodQueue.Dequeue();
-			return foodData;
+			return m_reuseFoodQueue.Dequeue();
 		}
 		return null;
 	}

@@ -257,8 +257,7 @@ public class FoodModel:ModelBase
         // Debug builds only; the value is clamped to the cap and the lifetime total is left alone.
         if (Debug.isDebugBuild)
         {
-            var score = (foodValue > FoodLimit) ? FoodLimit : foodValue;
-            data.userData.NowFood = score;
+            data.userData.NowFood = (foodValue > FoodLimit) ? FoodLimit : foodValue;
         }
     }
 }

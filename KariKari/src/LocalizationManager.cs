@@ -168,7 +168,7 @@ public class LocalizationManager : SingletonExtMonoBehaviour<LocalizationManager
 
         // Expects a TextAsset at Localize/<lang> under Resources, and splits it on newline
         // characters only.
-        var txt = Resources.Load(LANGUAGE_PATH + lang.ToString()) as TextAsset;
+        var txt = Resources.Load(LANGUAGE_PATH + lang) as TextAsset;
         var lines = txt.text.Split(new string[] { "\n" }, StringSplitOptions.None);
 
         string lastKey = null;

@@ -405,7 +405,7 @@ public class MapController : CustomMonoBehaviour
             {
                 int? nowBattleAreaId = GameModel.Instance.Battle.GetAreaID();
                 //前回戦い始める途中で逃げたら、そのエリアバトル開始ボタンを押すと、ダイアログ出して確認する
-                if (nowBattleAreaId.GetValueOrDefault() == areaId && nowBattleAreaId.HasValue)
+                if (nowBattleAreaId == areaId)
                 {
                     //  バトルスタートのボタンが連打されないようにロック
                     cameraManager.LockCamera(true);

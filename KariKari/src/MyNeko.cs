@@ -110,7 +110,7 @@ public class MyNeko : MonoBehaviour
 
 	public Vector3 GetHeadLocalPosition()			// ネコの頭の位置取得用。吹き出しに使用
 	{
-		Vector3 headPosition = new Vector3 ((float)0, (float)chr_myneko_body.height * chr_myneko_root.transform.localScale.y, (float)0);
+		Vector3 headPosition = new Vector3 (0, chr_myneko_body.height * chr_myneko_root.transform.localScale.y, 0);
 		return headPosition;
 	}
 

@@ -23,15 +23,12 @@ public class MyNekoTapTrigger : MonoBehaviour
 
     public void UpdateSize(int fixWidth, int fixHeight, bool updateLocalPosition = true)
     {
-        var width = fixWidth;
-        var height = fixHeight;
-
-        uiwidget.width = width;
-        uiwidget.height = height;
+        uiwidget.width = fixWidth;
+        uiwidget.height = fixHeight;
 
         if (updateLocalPosition)
         {
-            transform.localPosition = new Vector3(0, height * 0.5f, 0);
+            transform.localPosition = new Vector3(0, fixHeight * 0.5f, 0);
         }
     }
 }

@@ -6,11 +6,6 @@ public class MyNekoThoughtBalloon : BaseBalloon
     [SerializeField]
     private UILabel commentText;
 
-    public MyNekoThoughtBalloon()
-        : base()
-    {
-    }
-
     public void Open(float confidenceLevel)
     {
         // コメント生成

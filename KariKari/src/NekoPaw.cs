@@ -103,7 +103,7 @@ public class NekoPaw : MonoBehaviour
                     {
                         var particleRate = Mathf.Clamp(GameModel.Instance.Food.OneClickFood, 0, MAX_ONE_CLICK_FOR_PARTICLE) / (float)MAX_ONE_CLICK_FOR_PARTICLE;
                         particleRate = Mathf.Pow(particleRate, particleUpRate);
-                        particleNum = (int)Mathf.FloorToInt((MAX_TAP_PARTICLE_NUM * particleRate));
+                        particleNum = Mathf.FloorToInt(MAX_TAP_PARTICLE_NUM * particleRate);
                     }
                     if (particleNum < 1)
                     {

@@ -2,7 +2,4 @@ using UnityEngine;
 
 public class PlateBalloon : BaseBalloon
 {
-    public PlateBalloon()
-        : base()
-    { }
 }

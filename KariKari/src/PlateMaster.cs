@@ -19,7 +19,6 @@ public class PlateMaster : EntityMaster<PlateMasterData>
 {
     public override PlateMasterData GetData(int level)
     {
-        var getData = data.Find(x => x.Level == level);
-        return getData;
+        return data.Find(x => x.Level == level);
     }
 }

@@ -147,8 +147,6 @@ public class ResultWindow : MonoBehaviour {
 			}
 			else
 			{
-				int addFoodLimit = GameModel.Instance.Battle.GetAddFoodLimit();
-
 				karikariText.text = GameModel.Instance.GetText( "karikariLimitUp" );
 				karikariValue.SetUnitText( GameModel.Instance.GetText( "karikari" ) );
 				karikariValue.SetValue( GameModel.Instance.Battle.GetPrevFoodLimit(), GameModel.Instance.Food.FoodLimit );

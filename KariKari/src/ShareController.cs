@@ -71,10 +71,7 @@ public class ShareController : MonoBehaviour
 	    string shareText)
 	{
 
-		string title = shareTitle;
-		string message = shareText;
 		string url = Constants.LandingURL;
-		string applicationId = Constants.FBAppId;
 
 		ShareButtonLabel.text = GameModel.Instance.GetText ("share");
 
@@ -90,7 +87,7 @@ public class ShareController : MonoBehaviour
 						if (!isReceivePresent) {
 							OnSuccess (ShareType.Chooser);
 						}
-						PostMessageSNS.PostMessage2Chooser (title, message, url, texturePath);
+						PostMessageSNS.PostMessage2Chooser (shareTitle, shareText, url, texturePath);
 					};
 
 					PrepareForScreenShot ();
@@ -176,7 +173,6 @@ public class ShareController : MonoBehaviour
 		rightArrow.SetActive (isActive);
 		beforeValue.gameObject.SetActive (isActive);
 		beforeUnit.gameObject.SetActive (isActive);
-		beforeValue.gameObject.SetActive (isActive);
 		afterValue.gameObject.SetActive (isActive);
 		afterUnit.gameObject.SetActive (isActive);
 	}
@@ -273,11 +269,9 @@ public class ShareController : MonoBehaviour
 		// ピクミンやタッチ演出の表示をOn/Offする
 		if (Camera.main) {
 			if (isEnabled) {
-				// Masking with 31 keeps the shift within the mask's 32 bits; a missing layer (-1
-				// from NameToLayer) becomes bit 31.
-				Camera.main.cullingMask |= 1 << (LayerMask.NameToLayer ("Effect") & 31);
+				Camera.main.cullingMask |= 1 << LayerMask.NameToLayer ("Effect");
 			} else {
-				Camera.main.cullingMask &= ~(1 << (LayerMask.NameToLayer ("Effect") & 31));
+				Camera.main.cullingMask &= ~(1 << LayerMask.NameToLayer ("Effect"));
 			}
 		}
 	}
@@ -292,7 +286,6 @@ public class ShareController : MonoBehaviour
 
 		// 内部的な処理理由で、数フレームの待ちが存在する
 		yield return new WaitForSeconds (0.1f);
-		string progressText = string.Empty;
 		float timeout = 5.0f;
 		Application.CaptureScreenshot (imageFilename);
 		float time = 0;
@@ -300,11 +293,9 @@ public class ShareController : MonoBehaviour
 		// the path whether or not the file appeared.
 		while (!File.Exists (Application.persistentDataPath + "/" + imageFilename) && time < timeout) {
 			time += 0.1f;
-			progressText = "Capturing...";
 			yield return new WaitForSeconds (0.1f);
 		}
 
-		progressText = string.Empty;
 		onRendered (Application.persistentDataPath + "/" + imageFilename);
 	}
 	#endregion

@@ -126,7 +126,7 @@ public class TotalResult : MonoBehaviour {
 		System.TimeSpan time = System.DateTime.Now - System.DateTime.Parse(GameModel.Instance.User.PlayStartTime);
 
 		logHours = (int)time.TotalHours;
-		logMinutes = (int)time.Minutes;
+		logMinutes = time.Minutes;
 		timeText.text = GameModel.Instance.GetText("completeTime", logHours, logMinutes);
 
 		logWeight = System.Convert.ToInt32( GameModel.Instance.Food.NekoWeight );

@@ -296,9 +296,3 @@ namespace UnityEngine
 		public static void Box(Rect position, string text) { EngineHost.Drawn.Add("Box " + position + " " + text); }
 	}
 }
-
-namespace UnityEngine.UI
-{
-	// The game names this namespace in two files but uses nothing from it.
-	internal static class Placeholder { }
-}

@@ -83,7 +83,7 @@ namespace KariKari
 
         ulong CapValue(ulong num)
         {
-            return (ulong)(num < 0 ? 0 : (num > MaxNumVal ? MaxNumVal : num) );
+            return num < 0 ? 0 : (num > MaxNumVal ? MaxNumVal : num);
         }
 
         void SetActiveLabel(TimeRemainingState state)
