@@ -10,7 +10,7 @@ using LitJson;
 ///  
 /// 使用方法は
 ///  
-/// 1.TextureeUnpackerでTrimmを切らずにアトラスファイルをつくる
+/// 1.TexturePackerでTrimを切らずにアトラスファイルをつくる
 /// 2.アトラスファイルが参照している画像ファイルを色変（乗算）できるように変更
 /// 3.Aseprite等でエリア上の背景を加算表示になるスプライトの作成
 /// 4.AtlasMaker等でCアトラスファイルを作り作成した(Spriteシート名).jsonを添付

@@ -50,7 +50,7 @@ public class BattleModel : ModelBase
             // 皿か容量どっちをあげるか
             if (enemyData.ResultAddPlateLevel != 0 && !GameModel.Instance.Plate.IsMaxLevel())
             {
-                // 皿を表彰台カスペース(limitRate)分上げる
+                // 皿をResultAddPlateLevel分上げる
                 for (int i = 0; i < enemyData.ResultAddPlateLevel; i++)
                 {
                     GameModel.Instance.Plate.LevelUp();

@@ -231,8 +231,8 @@ public class ParticleSpawnar : MonoBehaviour {
 				//********************************************************
 				else if( this.enableReuseParticle )
 				{
-					// Also resets the first child particle system found, which spawning plays
-					// alongside the main one.
+					// Also resets the particle system GetComponentInChildren finds, which spawning plays
+					// again after the main one (ps itself, when it holds one).
 					ResetParticleSystem(ps);
 
 					ParticleSystem dustPs = ps.GetComponentInChildren<ParticleSystem>();

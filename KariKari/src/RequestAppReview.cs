@@ -49,7 +49,7 @@ public class RequestAppReview : MonoBehaviour {
         //レビュー判定PlayerPrefs
         string timeToPromptReview = PlayerPrefs.GetString("TimeToPromptReview", null);
 
-        //inTimeToPromptReviewがnull
+        //timeToPromptReviewがnull
         if (string.IsNullOrEmpty(timeToPromptReview)) {
             //表示
             return true;
